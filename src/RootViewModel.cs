@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Solribex.Aplicacao.Login.Aplicacao.TarefaVerificarLogin;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Atuadores;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
@@ -14,24 +13,12 @@ using Solribex.Framework.Aplicacao;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo;
-using Solribex.Maquina.Mensagens.ModuloOperacao.StatusDeExecucaoTarefa.Dados;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Validation;
-using Solribex.Presentation.View.ControladorGeral.ViewModel;
 using Solribex.Presentation.View.Components.Seletor;
-using Solribex.Presentation.View.Navigation;
-using Solribex.Presentation.View.Validation;
-using Solribex.Presentation.View.Views;
 using Solribex.Framework.Modelo;
 using Solribex.Infraestrutura.Dependency;
-using Solribex.Maquina.Embarcado.Componentes.Mensagens.Atuadores.Eventos;
-using Solribex.Maquina.Embarcado.Componentes.Mensagens.Combinados.Eventos;
-using Solribex.Maquina.Embarcado.Componentes.Mensagens.Base.Eventos;
-using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.Eventos.TarefaAlterada;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.Eventos.VersaoTelemetriaIsoBusMapeadaAlterada;
-using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.Eventos.DadosMapeadosNaVersaoDosDados;
-using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.Eventos.PosicaoNaVersaoDosDadosAlterado;
 
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
@@ -417,14 +404,14 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
         }
 
         /// <summary>
-        /// Any state other than Off becomes Off, and only Off becomes On. A parameter that is not
-        /// an Atuador is ignored.
+        /// Any state other than Normal (off) becomes Normal, and only Normal becomes Pressionado
+        /// (on). A parameter that is not an Atuador is ignored.
         /// </summary>
         public Task TaskBtnOperacaoAtuadores(Object obj)
         {
             if (obj is Atuador atuador)
             {
-                atuador.Estado = atuador.Estado != EstadosDoBotao.Off ? EstadosDoBotao.Off : EstadosDoBotao.On;
+                atuador.Estado = atuador.Estado != EstadosDoBotao.Normal ? EstadosDoBotao.Normal : EstadosDoBotao.Pressionado;
             }
 
             return Task.CompletedTask;

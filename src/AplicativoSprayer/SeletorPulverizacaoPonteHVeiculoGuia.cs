@@ -1,7 +1,6 @@
 using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.EnumTelas;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPonteH;
-using Solribex.Framework.Aplicacao.ExtensionMethods.TaskExtensions;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloPlantioMuda.Aplicativos;
@@ -17,14 +16,11 @@ using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloSimulado.ModuloBasi
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
-using Solribex.Maquina.Mensagens.ModuloPulverizacao.AplicativosPulverizador;
 using Solribex.Presentation.View;
-using Solribex.Presentation.View.Components.Acesso;
 using Solribex.Presentation.View.Components.Seletor;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Threading;
 using Solribex.Validation;
-using Solribex.Solribex;
 using System;
 using System.Collections.ObjectModel;
 using System.Threading;

@@ -6,7 +6,6 @@ using System.Windows.Input;
 using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.MenuInferiorSprayer;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao;
 using Solribex.Framework.Aplicacao.Messaging;

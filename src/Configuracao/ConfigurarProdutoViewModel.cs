@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.MenuInferiorSprayer;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao;
 using Solribex.Framework.Aplicacao.Messaging;

@@ -1,6 +1,5 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Solribex.Aplicacao.Login.Apresentacao.Opcoes;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao.Messaging;

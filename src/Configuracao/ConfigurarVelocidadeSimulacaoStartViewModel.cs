@@ -1,7 +1,6 @@
 using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using System.Threading.Tasks;
 using System.Windows.Input;
-using Solribex.Aplicacao.Login.Apresentacao.Opcoes;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;

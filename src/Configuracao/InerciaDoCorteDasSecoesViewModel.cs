@@ -1,16 +1,12 @@
 using System.Threading.Tasks;
 
 using System.Windows.Input;
-using Solribex.Aplicacao.Login.Aplicacao.Controller;
-using Solribex.Aplicacao.Login.Aplicacao.Entidades;
 using Solribex.Aplicacao.Login.Apresentacao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.Configuracao;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 using Solribex.Presentation.View;
-using Solribex.Presentation.View.Dialog;
 using Solribex.Presentation.View.UseCase;
 
 

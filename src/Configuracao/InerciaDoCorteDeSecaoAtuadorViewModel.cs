@@ -6,7 +6,6 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Presentation.View;
-using Solribex.Presentation.View.Dialog;
 using Solribex.Presentation.View.UseCase;
 
 

@@ -2,7 +2,6 @@ using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
-using Solribex.APK.UI.ExtensionMethods;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;

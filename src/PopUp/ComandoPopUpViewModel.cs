@@ -4,7 +4,7 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste;
-using Solribex.Aplicacao.Login.Aplicacao.Login;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Domain.Application.Messaging;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
@@ -20,18 +20,18 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
   /// it hands on to the calibration test screen.
   /// </summary>
   [Injectable]
-  public class ComandoPopUpViewModel : ModeloApresentacao<SessaoUsuario, Void>
+  public class ComandoPopUpViewModel : ModeloApresentacao<SessaoDoDispositivo, Void>
   {
     private readonly Factory<PresenterBase<ComandoAvancadoPopUpViewModel, Void, Void>> fabricaComandoAvancadoPopUp;
     private readonly Factory<PresenterBase<SensorDePressaoPopUpViewModel, Void, Void>> fabricaSensorDePressaoPopUp;
     private readonly Factory<PresenterBase<ViewModel.Configuracao.PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel;
-    private readonly Factory<PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoUsuario, Void>> fabricaTesteDeCalibracaoDoComandoInformacaoViewModel;
+    private readonly Factory<PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoDoDispositivo, Void>> fabricaTesteDeCalibracaoDoComandoInformacaoViewModel;
     private readonly Factory<PresenterBase<ViewModel.Acionamento.AcionamentoManualDoComandoViewModel, Void, Void>> fabricaAcionamentoManualDoComandoViewModel;
 
     private PresenterBase<ComandoAvancadoPopUpViewModel, Void, Void> comandoAvancadoPopUp;
     private PresenterBase<SensorDePressaoPopUpViewModel, Void, Void> sensorDePressaoPopUp;
     private PresenterBase<ViewModel.Configuracao.PulsosFluxometroDoComandoViewModel, Void, Void> pulsosFluxometroDoComandoViewModel;
-    private PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoUsuario, Void> testeDeCalibracaoDoComandoInformacaoViewModel;
+    private PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoDoDispositivo, Void> testeDeCalibracaoDoComandoInformacaoViewModel;
     private PresenterBase<ViewModel.Acionamento.AcionamentoManualDoComandoViewModel, Void, Void> acionamentoManualDoComandoViewModel;
 
     /// <summary>
@@ -52,13 +52,13 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
     private EstadosDoBotao estadoSensorDePressao;
     private EstadosDoBotao estadoAcionamentoManual;
     private EstadosDoBotao estadoConfiguracaoAvancada;
-    private SessaoUsuario sessaoUsuario;
+    private SessaoDoDispositivo sessaoUsuario;
 
     public ComandoPopUpViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController,
         Factory<PresenterBase<ComandoAvancadoPopUpViewModel, Void, Void>> fabricaComandoAvancadoPopUp,
         Factory<PresenterBase<SensorDePressaoPopUpViewModel, Void, Void>> fabricaSensorDePressaoPopUp,
         Factory<PresenterBase<ViewModel.Configuracao.PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel,
-        Factory<PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoUsuario, Void>> fabricaTesteDeCalibracaoDoComandoInformacaoViewModel,
+        Factory<PresenterBase<ViewModel.Teste.TesteDeCalibracaoDoComandoInformacaoViewModel, SessaoDoDispositivo, Void>> fabricaTesteDeCalibracaoDoComandoInformacaoViewModel,
         Factory<PresenterBase<ViewModel.Acionamento.AcionamentoManualDoComandoViewModel, Void, Void>> fabricaAcionamentoManualDoComandoViewModel)
         : base(bus, messageDialog, navigationController)
     {
@@ -301,7 +301,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
     /// <summary>
     /// The session is required: Requires.NotNull rejects a null input before any state is set.
     /// </summary>
-    protected override Task OnRunStarting(SessaoUsuario input)
+    protected override Task OnRunStarting(SessaoDoDispositivo input)
     {
       Requires.NotNull(input, nameof(input));
 

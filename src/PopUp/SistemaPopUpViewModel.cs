@@ -1,8 +1,6 @@
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Internal;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Navegacao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp.Avisos;

@@ -12,7 +12,6 @@ using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Dispositi
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.ConfiguracaoAplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.DispositivosAplicativo;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.ComponentesTeorico;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Controladores;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosAplicando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosControlando;
@@ -48,7 +47,6 @@ using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.IO;
 using Solribex.Validation;
-using EntityMessage = Solribex.Maquina.Cadastro.DominioControlador.Mensagens.EntityMessage<Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo.Dados.IdentidadeDispositivoAplicativo>;
 using AvisosDispositivoAplicativo = Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo.AvisosDispositivoAplicativo;
 using AlterarSensorPosicaoPrecisoFligthGear = Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloSimulado.ModuloBasico.AlterarSensorPosicaoPrecisoFligthGear;
 using AvisosComponenteSimulado = Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloSimulado.AvisosComponenteSimulado;

@@ -11,6 +11,15 @@ using System.Threading.Tasks;
 
 namespace Solribex.Framework.Aplicacao
 {
+    public static class AppTypeExtensions
+    {
+        public static string GetMemberName<T>(Expression<Func<T>> expressao)
+            => expressao.Body is MemberExpression membro ? membro.Member.Name : throw new ArgumentException("Expressao sem membro", nameof(expressao));
+    }
+}
+
+namespace Solribex.Framework.Aplicacao.Messaging
+{
     /// <summary>Either a value or a warning.</summary>
     public readonly struct Result<TValor, TAviso>
     {
@@ -41,28 +50,31 @@ namespace Solribex.Framework.Aplicacao
 
         public static implicit operator Result<TValor, TAviso>(TAviso aviso) => Erro(aviso);
     }
-
-    public static class AppTypeExtensions
-    {
-        public static string GetMemberName<T>(Expression<Func<T>> expressao)
-            => expressao.Body is MemberExpression membro ? membro.Member.Name : throw new ArgumentException("Expressao sem membro", nameof(expressao));
-    }
 }
 
 namespace Solribex.Framework.Modelo.Consulta
 {
     public sealed class PaginaResultado<T>
     {
-        public PaginaResultado(T[] itens) => Itens = itens;
+        public PaginaResultado(T[] itens) => Itens = new ItensPagina<T>(itens);
 
-        public ReadOnlyMemory<T> Itens { get; }
+        public ItensPagina<T> Itens { get; }
     }
 
-    public static class ItensPaginaExtensions
+    /// <summary>The items of one page.</summary>
+    public readonly struct ItensPagina<T>
     {
-        public static bool Any<T>(this ReadOnlyMemory<T> itens) => !itens.IsEmpty;
+        private readonly T[] itens;
 
-        public static IEnumerable<T> ToEnumerable<T>(this ReadOnlyMemory<T> itens) => itens.ToArray();
+        public ItensPagina(T[] itens) => this.itens = itens ?? Array.Empty<T>();
+
+        public ReadOnlySpan<T> Span => itens;
+
+        public bool Any() => itens.Length > 0;
+
+        public T[] ToArray() => (T[])itens.Clone();
+
+        public IEnumerable<T> ToEnumerable() => itens;
     }
 }
 

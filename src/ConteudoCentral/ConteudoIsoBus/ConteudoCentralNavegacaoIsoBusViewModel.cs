@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using Solribex.Aplicacao.Irrigacao.Irrigation.Core.ViewModel.ComponenteIrrigacao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Framework.Modelo.Entity;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.Components.Application;

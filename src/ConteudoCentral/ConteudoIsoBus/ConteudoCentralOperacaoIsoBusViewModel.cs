@@ -8,10 +8,8 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Framework.Modelo.Entity;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 using Solribex.Presentation.View.Components.Seletor;
-using Console = Solribex.Presentation.View.Console;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoIsoBus
 {

@@ -12,7 +12,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
     using Solribex.Presentation.View;
     using Solribex.Presentation.View.Components.Seletor;
     using Solribex.Presentation.View.UseCase;
-    using Solribex.Presentation.View.UseCase.Comandos;
     using System.ComponentModel;
     using System.Threading.Tasks;
     using AvisoSistema = Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;

@@ -22,6 +22,7 @@ using Solribex.Mathematics.Model.GeoMapping;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.Components.Seletor;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSprayer;
+using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSprayer.Util;
 #pragma warning restore CS1591
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPonteH

@@ -8,16 +8,9 @@ using Solribex.Presentation.View.UseCase;
 using System.Threading.Tasks;
 using Solribex.Framework.Aplicacao;
 using Solribex.Maquina.Mensagens;
-using Solribex.Maquina.Controladores.Mensagens.Comando;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Equipamentos.Tanque;
-using Solribex.Maquina.Controladores.Mensagens.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
-using Solribex.Framework.Model;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Alertas;
-using Solribex.Maquina.Embarcado.Componentes.Mensagens.Broker;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
-using Solribex.Framework.View;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPonteH
 {

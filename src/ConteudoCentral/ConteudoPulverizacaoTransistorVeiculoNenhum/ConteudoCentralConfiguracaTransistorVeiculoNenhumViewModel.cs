@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Sprayer;
+using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPulverizacaoTransistorVeiculoNenhum
 {

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using Solribex.Presentation.View.Components.Seletor;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Sprayer;
+using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPulverizacaoTransistorVeiculoNenhum
 {

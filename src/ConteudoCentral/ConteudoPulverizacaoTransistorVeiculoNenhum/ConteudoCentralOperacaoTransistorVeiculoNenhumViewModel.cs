@@ -5,7 +5,7 @@ using Solribex.Presentation.View;
 using Solribex.Presentation.View.Components.Seletor;
 using Solribex.Presentation.View.UseCase;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.Sprayer;
+using Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSprayer;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPulverizacaoTransistorVeiculoNenhum
 {

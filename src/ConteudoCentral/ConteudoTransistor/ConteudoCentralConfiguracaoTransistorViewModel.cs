@@ -6,7 +6,6 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Segundoplano;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste;
 using Solribex.Framework.Aplicacao.Messaging;

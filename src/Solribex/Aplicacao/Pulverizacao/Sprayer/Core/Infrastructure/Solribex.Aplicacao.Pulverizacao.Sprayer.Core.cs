@@ -191,11 +191,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core
 		internal static readonly PropertyChangedEventArgs VelocidadeVisivel = new PropertyChangedEventArgs("VelocidadeVisivel");
 	}
 }
-internal class SolribexAplicacaoPulverizacaoSprayerCore_ProcessedByFody
-{
-	internal const string FodyVersion = "6.6.2.0";
-	internal const string PropertyChanged = "3.4.1.0";
-}
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.EnumTelas
 {
 	public enum EnumEstadosSprayer

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel;
 using Solribex.Framework.Aplicacao.Messaging;
-using Solribex.Maquina.Controladores.ModeloAplicacao.Veiculo;
+using Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.ModuloVeiculo;
 using Solribex.Presentation.View;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp
