@@ -491,7 +491,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
 
         /// <summary>
         /// Asks the bus for the open device session before the screen runs. If no session is
-        /// returned, the warning is shown and the run still continues. The session is assigned from
+        /// returned, the warning is shown and the run still continues; otherwise the session's job
+        /// and device records are loaded into SprayerViewModel. The session is assigned from
         /// the out value either way.
         /// </summary>
         protected override async Task OnRunStarting(Boolean input)
@@ -504,6 +505,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
                 await MessageDialog
                         .ShowAsync("Sessao do dispositivo nao está aberta", aviso.ToString())
                         .WithSync();
+            else
+                await SprayerViewModel.InicializarControlador(sessaoDoDispositivo).WithSync();
 
             SessaoDoDispositivo = sessaoDoDispositivo;
 

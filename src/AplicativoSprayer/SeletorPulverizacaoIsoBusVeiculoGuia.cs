@@ -229,6 +229,15 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
     }
 
     /// <summary>
+    /// The base run setup comes first, then the session's job and device records are loaded.
+    /// </summary>
+    protected override async Task OnRunStarting(SessaoDoDispositivo input)
+    {
+      await base.OnRunStarting(input);
+      await configuracao.SprayerViewModel.InicializarControlador(input).WithSync();
+    }
+
+    /// <summary>
     /// Explicit interface member that hands out the MonitorDispositivos inherited from the base
     /// class.
     /// </summary>

@@ -1,5 +1,6 @@
 using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.EnumTelas;
+using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPonteH;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
@@ -37,15 +38,19 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly ConteudoCentralOperacaoPonteHViewModel operacao;
         private readonly MessageDialog messageDialog;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
+        private readonly Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva;
+        private readonly Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta;
 
         /// <summary>
         /// Each central screen gets a reference back to this selector so it can reach the shared
         /// commands and controllers. The screen starts on configuration.
         /// </summary>
-        public SeletorPulverizacaoPonteHVeiculoGuia(Bus bus, MessageDialog messageDialog, SynchronizationContext synchronizationContext, NavigationController navigationController, ConteudoCentralConfiguracaoPonteHViewModel conteudoCentralConfiguracaoViewModel, ConteudoCentralNavegacaoPonteHGuiaViewModel conteudoCentralNavegacaoViewModel, ConteudoCentralOperacaoPonteHViewModel conteudoCentralOperacaoViewModel, ModeloAplicacaoControladorPulverizacaoPonteH ponteH, ModeloAplicacaoControladorVeiculoGuia veiculo, Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter) : base(bus, messageDialog, synchronizationContext, navigationController, ponteH, veiculo)
+        public SeletorPulverizacaoPonteHVeiculoGuia(Bus bus, MessageDialog messageDialog, SynchronizationContext synchronizationContext, NavigationController navigationController, ConteudoCentralConfiguracaoPonteHViewModel conteudoCentralConfiguracaoViewModel, ConteudoCentralNavegacaoPonteHGuiaViewModel conteudoCentralNavegacaoViewModel, ConteudoCentralOperacaoPonteHViewModel conteudoCentralOperacaoViewModel, ModeloAplicacaoControladorPulverizacaoPonteH ponteH, ModeloAplicacaoControladorVeiculoGuia veiculo, Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva, Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta) : base(bus, messageDialog, synchronizationContext, navigationController, ponteH, veiculo)
         {
             Requires.NotNull(bus, nameof(bus));
             this.fabricaAvisoSistemaPresenter = fabricaAvisoSistemaPresenter;
+            this.fabricaPaginaListaDeLinhasCurva = fabricaPaginaListaDeLinhasCurva;
+            this.fabricaPaginaListaDeLinhasReta = fabricaPaginaListaDeLinhasReta;
             this.messageDialog = messageDialog;
             configuracao = conteudoCentralConfiguracaoViewModel;
             navegacao = conteudoCentralNavegacaoViewModel;
@@ -243,9 +248,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         {
             await Task.CompletedTask;
         }
-        private Task TaskExibirBuscaGerenciarLinhaABCurva()
+        private async Task TaskExibirBuscaGerenciarLinhaABCurva()
         {
-            return Task.CompletedTask;
+            await NavigationController.PushAsync(fabricaPaginaListaDeLinhasCurva.Create()).WithSync();
         }
         /// <summary>
         /// Creating a flag sends the same controller command as BotaoBandeira.
@@ -320,9 +325,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             }
             return true;
         }
-        private Task TaskExibirBuscaGerenciarLinhaABReta()
+        private async Task TaskExibirBuscaGerenciarLinhaABReta()
         {
-            return Task.CompletedTask;
+            await NavigationController.PushAsync(fabricaPaginaListaDeLinhasReta.Create()).WithSync();
         }
         /// <summary>
         /// Showing or hiding flags is handled by the navigation screen, not sent to the vehicle
@@ -341,6 +346,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         protected override async Task OnRunStarting(SessaoDoDispositivo input)
         {
             await base.OnRunStarting(input);
+            await configuracao.SprayerViewModel.InicializarControlador(input).WithSync();
 
             if (await InicializarSetupArquivo(input).WithSync())
                 ReiniciarControlador();

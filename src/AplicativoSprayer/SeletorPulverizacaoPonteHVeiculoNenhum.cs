@@ -744,6 +744,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             // returns false and shows a dialog, but the result is not checked, so the restart
             // still happens.
             await base.OnRunStarting(input);
+            await configuracao.SprayerViewModel.InicializarControlador(input).WithSync();
 
             await this.InicializarSetupArquivo(input).WithSync();
 

@@ -152,6 +152,15 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             return Task.CompletedTask;
         }
         /// <summary>
+        /// The base run setup comes first, then the session's job and device records are loaded.
+        /// </summary>
+        protected override async Task OnRunStarting(SessaoDoDispositivo input)
+        {
+            await base.OnRunStarting(input);
+            await configuracao.SprayerViewModel.InicializarControlador(input).WithSync();
+        }
+
+        /// <summary>
         /// Explicit interface member that exposes the inherited device monitor through the sprayer
         /// selector interface.
         /// </summary>

@@ -1,5 +1,6 @@
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoTransistor;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.EnumTelas;
+using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.Components.Seletor;
 using Solribex.Presentation.View.UseCase;
@@ -37,6 +38,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly ConteudoCentralRelatorioTransistorViewModel    relatorio;
         private readonly MessageDialog messageDialog;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
+        private readonly Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva;
+        private readonly Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta;
 
         private bool reiniciarDispositivoTrabalhando;
 
@@ -58,10 +61,12 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
                                          ConteudoCentralRelatorioTransistorViewModel conteudoCentralRelatorioTransistorViewModel,
                                          ModeloAplicacaoControladorPulverizacaoTransistor pulverizacao,
                                          ModeloAplicacaoControladorVeiculoGuia veiculo,
-                                         Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter) : base(bus, messageDialog, synchronizationContext, navigationController, pulverizacao, veiculo)
+                                         Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva, Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta) : base(bus, messageDialog, synchronizationContext, navigationController, pulverizacao, veiculo)
         {
             Requires.NotNull(bus, nameof(bus));
             this.fabricaAvisoSistemaPresenter = fabricaAvisoSistemaPresenter;
+            this.fabricaPaginaListaDeLinhasCurva = fabricaPaginaListaDeLinhasCurva;
+            this.fabricaPaginaListaDeLinhasReta = fabricaPaginaListaDeLinhasReta;
             this.messageDialog = messageDialog;
             configuracao = conteudoCentralConfiguracaoViewModel;
             navegacao    = conteudoCentralNavegacaoViewModel;
@@ -264,9 +269,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             await Task.CompletedTask;
         }
 
-        private Task TaskExibirBuscaGerenciarLinhaABCurva()
+        private async Task TaskExibirBuscaGerenciarLinhaABCurva()
         {
-            return Task.CompletedTask;
+            await NavigationController.PushAsync(fabricaPaginaListaDeLinhasCurva.Create()).WithSync();
         }
 
         private Task TaskBotaoCriarBandeira()
@@ -339,9 +344,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             }
         }
 
-        private Task TaskExibirBuscaGerenciarLinhaABReta()
+        private async Task TaskExibirBuscaGerenciarLinhaABReta()
         {
-            return Task.CompletedTask;
+            await NavigationController.PushAsync(fabricaPaginaListaDeLinhasReta.Create()).WithSync();
         }
 
         private Task TaskBotaoOcultarExibirBandeira()
@@ -358,6 +363,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         protected override async Task OnRunStarting(SessaoDoDispositivo input)
         {
             await base.OnRunStarting(input);
+            await configuracao.SprayerViewModel.InicializarControlador(input).WithSync();
             if(!await InicializarSetupArquivo(input))
                 return;
 

@@ -86,7 +86,7 @@ namespace Solribex.Domain.Application.Messaging
             List<Func<object, CancellationToken, Task>> lista;
             lock (trava)
             {
-                lista = assinantes.TryGetValue(typeof(T), out var l) ? l.ToList() : new List<Func<object, CancellationToken, Task>>();
+                lista = assinantes.TryGetValue(evento.GetType(), out var l) ? l.ToList() : new List<Func<object, CancellationToken, Task>>();
             }
             return Task.WhenAll(lista.Select(a => a(evento, cancellationToken)));
         }

@@ -3,7 +3,6 @@
 // has stopped, and the sensor simulator commands. The machine stand-in answers them.
 using System.Collections.Generic;
 using System.Linq;
-
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosControlando.Dados;

@@ -4,7 +4,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Framework.Modelo.Consulta;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;

@@ -80,8 +80,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Factory<Solribex.Presentation.View.UseCase.PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>>
                 fabricaConfigurarVelocidadeSimulacaoStartViewModel,
             Factory<Solribex.Presentation.View.UseCase.PresenterBase<InformacaoDoSistemaViewModel, Void, Void>> fabricaInformacaoDoSistemaViewModel,
-            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter)
+            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             this.navigationController = navigationController;
             this.fabricaConfiguracaoDeInstalacaoViewModel = fabricaConfiguracaoDeInstalacaoViewModel;
             this.fabricaConfigurarVelocidadeSimulacaoStartViewModel = fabricaConfigurarVelocidadeSimulacaoStartViewModel;

@@ -35,8 +35,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Bus bus,
             MessageDialog messageDialog,
             NavigationController navigationController,
-            NodoTanquePulverizacaoViewModel nodoTanquePulverizacaoViewModel)
+            NodoTanquePulverizacaoViewModel nodoTanquePulverizacaoViewModel, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             this.navigationController = navigationController;
             // Assigned through the property so the same equality check and change notification
             // apply as for later assignments.

@@ -28,8 +28,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
         private double? quantidadeAtualTanque;
 
         public ConteudoCentralOperacaoIsoBusViewModel(Bus bus, MessageDialog messageDialog, 
-            Factory<PresenterBase<EncherTanqueViewModel, Void, Void>> fabricaEncherTanqueViewModel, NavigationController navigationController)
+            Factory<PresenterBase<EncherTanqueViewModel, Void, Void>> fabricaEncherTanqueViewModel, NavigationController navigationController, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             Bus = bus;
             MessageDialog = messageDialog;
             NavigationController = navigationController;

@@ -49,8 +49,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Factory<PresenterBase<ConfiguracaoDeEnderecoDoComandoViewModel, Void, Void>> fabricaConfiguracaoDeEnderecoDoComandoViewModel,
             Factory<PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel,
             Factory<PresenterBase<InformacaoDoSistemaViewModel, Void, Void>> fabricaInformacaoDoSistemaViewModel,
-            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter)
+            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             // Every sub-screen is opened through this controller. The dialog result in the
             // zero-sensor handler is also read from its PushAsync.
             this.navigationController = navigationController;

@@ -79,6 +79,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
 			ComandoConfirmarBussola = new SynchronizedCommand(() => FuncaoConfirmarBussola(),
 				synchronizationBehavior: SynchronizationBehavior.SynchronizeWithMainCellLoop,
 				isConcurrent: true);
+
+			// Hides or shows the flags that the vehicle controller marked.
+			ComandoOcultarExibirBandeira = new SynchronizedCommand(() => BandeirasVisiveis = !BandeirasVisiveis);
 		}
 
 		#endregion
@@ -126,6 +129,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
 		public SynchronizedCommand ComandoConfirmarBussola { get; set; }
 
 		public SynchronizedCommand ComandoOcultarExibirBandeira { get; set; }
+
+		public bool BandeirasVisiveis { get; set; } = true;
 
 		public NavigationController NavigationController { get; private set; }
 

@@ -36,8 +36,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
 
         #endregion
 
-        public ConteudoCentralOperacaoPonteHViewModel(Bus bus, MessageDialog messageDialog, Factory<PresenterBase<EncherTanqueViewModel, Void, Void>> fabricaEncherTanqueViewModel, NavigationController navigationController)
+        public ConteudoCentralOperacaoPonteHViewModel(Bus bus, MessageDialog messageDialog, Factory<PresenterBase<EncherTanqueViewModel, Void, Void>> fabricaEncherTanqueViewModel, NavigationController navigationController, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
 
             Bus = bus;
             MessageDialog = messageDialog;

@@ -209,8 +209,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Factory<PresenterBase<InformacaoDoSistemaViewModel, Void, Void>>
                     fabricaInformacaoDoSistemaViewModel,
             Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter
-            )
+            , SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             
             // Every sub-screen push, including the zeroing warning, goes through this one
             // navigation controller.

@@ -103,6 +103,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             ComandoCancelarBussola = new SynchronizedCommand(FuncaoCancelarBussola, SynchronizationBehavior.InterlockSkipOnBusy, true);
 
             ComandoConfirmarBussola = new SynchronizedCommand(FuncaoConfirmarBussola, SynchronizationBehavior.InterlockSkipOnBusy, true);
+
+            // Hides or shows the flags that the vehicle controller marked.
+            ComandoOcultarExibirBandeira = new SynchronizedCommand(() => BandeirasVisiveis = !BandeirasVisiveis);
             
         }
 
@@ -323,6 +326,18 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
                 if (menuNovoBordadura == value) return;
                 menuNovoBordadura = value;
                 OnPropertyChanged(nameof(MenuNovoBordadura));
+            }
+        }
+        private bool bandeirasVisiveis = true;
+
+        public bool BandeirasVisiveis
+        {
+            get => bandeirasVisiveis;
+            set
+            {
+                if (bandeirasVisiveis == value) return;
+                bandeirasVisiveis = value;
+                OnPropertyChanged(nameof(BandeirasVisiveis));
             }
         }
         #endregion Menu

@@ -43,8 +43,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
         public ConteudoCentralOperacaoTransistorViewModel(Bus bus,
             MessageDialog messageDialog,
             Factory<PresenterBase<EncherTanqueViewModel, Void, Void>> fabricaEncherTanqueViewModel, 
-            NavigationController navigationController)
+            NavigationController navigationController, SprayerViewModel sprayerViewModel)
         {
+            SprayerViewModel = sprayerViewModel;
             Bus = bus;
             MessageDialog = messageDialog;
             NavigationController = navigationController;

@@ -7,6 +7,7 @@ using System.Runtime.InteropServices;
 using Solribex.Aplicacao.Irrigacao.Irrigation.Core.ViewModel.ComponenteIrrigacao;
 using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Estados;
+using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSprayer;
@@ -31,6 +32,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Infrastructure
         private static IEnumerable<ContainerBuilder> GetBuilders()
         {
 			yield return new ViewModelsContainerBuilder();
+			yield return new LocalServicesContainerBuilder();
 		}
 			private sealed class LocalServicesContainerBuilder : ImmutableContainerBuilder
 			{
@@ -105,6 +107,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Infrastructure
 			yield return CreateSingleton<SeletorPulverizacaoPonteHVeiculoNenhum>();
 			yield return CreateSingleton<SeletorPulverizacaoTransistorVeiculoGuia>();
 			yield return CreateSingleton<SeletorPulverizacaoIsoBusVeiculoGuia>();
+			yield return CreateSingleton<PaginaListaDeLinhasCurvaPopUpViewModel>();
+			yield return CreateSingleton<PaginaListaDeLinhasRetaPopUpViewModel>();
 		}
 				}
 	}

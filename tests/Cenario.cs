@@ -1,0 +1,50 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Threading.Tasks;
+using System.Windows.Input;
+using Solribex.Aplicacao.Pulverizacao.Sprayer.Exemplo;
+using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
+using Solribex.Presentation.View;
+using Xunit;
+
+namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
+{
+    /// <summary>
+    /// Runs a test the way the example runs the module: one container from the platform's and the
+    /// module's registrations, the machine seeded with one sprayer session, the work on the main
+    /// thread.
+    /// </summary>
+    public static class Cenario
+    {
+        public static void Executar(TipoControladorSessao tipo, TipoVeiculoSessao veiculo, Func<Hospedeiro, Task> teste, bool iniciar = true)
+        {
+            var pasta = Path.Combine(Path.GetTempPath(), "sprayer-testes", Guid.NewGuid().ToString("N"));
+            using var hospedeiro = Hospedeiro.Construir(tipo, veiculo, pasta);
+            hospedeiro.Executar(async () =>
+            {
+                var trabalho = Task.Run(async () => { await Task.Delay(TimeSpan.FromSeconds(30)); throw new TimeoutException("o teste nao terminou em 30 s"); });
+                await Task.WhenAny(Rodar(hospedeiro, teste, iniciar), trabalho).Unwrap();
+            });
+        }
+
+        private static async Task Rodar(Hospedeiro hospedeiro, Func<Hospedeiro, Task> teste, bool iniciar)
+        {
+            if (iniciar) await hospedeiro.Iniciar();
+            await teste(hospedeiro);
+        }
+
+        /// <summary>Runs a command as the view does and waits for it to end.</summary>
+        public static Task Executar(this ICommand comando, object parametro = null) => ((SynchronizedCommand)comando).ExecuteAsync(parametro);
+
+        /// <summary>Waits until the condition holds, as work that a command started goes on.</summary>
+        public static async Task AteQue(Func<bool> condicao, string oQue = "a condicao")
+        {
+            for (var i = 0; i < 500 && !condicao(); i++) await Task.Delay(10);
+            Assert.True(condicao(), $"esperou por {oQue} e ela nao veio");
+        }
+
+        /// <summary>The model on top of the navigation stack.</summary>
+        public static T Topo<T>(this Hospedeiro hospedeiro) where T : class => hospedeiro.Navegacao.ModeloAtual as T;
+    }
+}
