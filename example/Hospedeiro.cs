@@ -63,12 +63,14 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Exemplo
         public static IdentidadeDispositivo Dispositivo { get; } = new IdentidadeDispositivo(1);
         public static IdentidadeTrabalho Trabalho { get; } = new IdentidadeTrabalho(7);
 
-        public static Hospedeiro Construir(TipoControladorSessao tipoControlador, TipoVeiculoSessao veiculo, string pastaPreferencias)
+        /// <param name="ajustar">Changes to the platform's registrations, such as another serial port list.</param>
+        public static Hospedeiro Construir(TipoControladorSessao tipoControlador, TipoVeiculoSessao veiculo, string pastaPreferencias, Action<IServiceCollection> ajustar = null)
         {
             var contexto = new ContextoPrincipal();
             var colecao = new ServiceCollection();
             new PlataformaContainerBuilder(contexto, pastaPreferencias).Registrar(colecao);
             new SprayerCoreContainerBuilder().Registrar(colecao);
+            ajustar?.Invoke(colecao);
             var servicos = colecao.BuildServiceProvider(new ServiceProviderOptions { ValidateOnBuild = true });
             var sessao = new SessaoDoDispositivo(Dispositivo, Trabalho, tipoControlador, veiculo);
             Semear(servicos.GetRequiredService<MaquinaSimulada>(), sessao);

@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Windows.Input;
+using Microsoft.Extensions.DependencyInjection;
+using Solribex.Aplicacao.Login.Apresentacao.AvisoSistema;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Exemplo;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Presentation.View;
@@ -17,10 +19,12 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
     /// </summary>
     public static class Cenario
     {
-        public static void Executar(TipoControladorSessao tipo, TipoVeiculoSessao veiculo, Func<Hospedeiro, Task> teste, bool iniciar = true)
+        /// <param name="iniciar">Opens the main app model with the session before the test.</param>
+        /// <param name="ajustar">Changes to the platform's registrations.</param>
+        public static void Executar(TipoControladorSessao tipo, TipoVeiculoSessao veiculo, Func<Hospedeiro, Task> teste, bool iniciar = true, Action<IServiceCollection> ajustar = null)
         {
             var pasta = Path.Combine(Path.GetTempPath(), "sprayer-testes", Guid.NewGuid().ToString("N"));
-            using var hospedeiro = Hospedeiro.Construir(tipo, veiculo, pasta);
+            using var hospedeiro = Hospedeiro.Construir(tipo, veiculo, pasta, ajustar);
             hospedeiro.Executar(async () =>
             {
                 var trabalho = Task.Run(async () => { await Task.Delay(TimeSpan.FromSeconds(30)); throw new TimeoutException("o teste nao terminou em 30 s"); });
@@ -42,6 +46,13 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         {
             for (var i = 0; i < 500 && !condicao(); i++) await Task.Delay(10);
             Assert.True(condicao(), $"esperou por {oQue} e ela nao veio");
+        }
+
+        /// <summary>Waits for the system warning screen that a command pushed, for the test to answer it.</summary>
+        public static async Task<ModeloApresentacaoAvisoSistema> Aviso(this Hospedeiro hospedeiro)
+        {
+            await AteQue(() => hospedeiro.Topo<ModeloApresentacaoAvisoSistema>() != null, "o aviso do sistema");
+            return hospedeiro.Topo<ModeloApresentacaoAvisoSistema>();
         }
 
         /// <summary>The model on top of the navigation stack.</summary>
