@@ -121,6 +121,10 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             // Opens on the configuration screen, so ConteudoAtual and EnumTiposDeTelas are set
             // before the view first reads them.
             TaskExibirConfiguracao();
+            // The vehicle controller reports each point it marks, so later presses ask first.
+            veiculo.PontoACriado += EventPontoACriado;
+            veiculo.PontoBCriado += EventPontoBCriado;
+
             var disposables = new ImmutableDisposableContainer();
             // Subscribes to controller finish notices. These drive the restart that
             // ReiniciarControlador requests.

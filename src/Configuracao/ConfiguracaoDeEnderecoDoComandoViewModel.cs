@@ -35,9 +35,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             ListaEnderecoDoModulo = new ObservableCollection<int>();
             var numeroDeEnderecoDisponivel = 12;
 
-            // The bound is inclusive here, so the list has 13 entries, 2548791 through 2548803,
-            // one more than numeroDeEnderecoDisponivel.
-            for (var i = 2548791; i <= 2548791 + numeroDeEnderecoDisponivel; i++)
+            // The upper bound is exclusive, so the list has 12 entries, 2548791 through 2548802.
+            for (var i = 2548791; i < 2548791 + numeroDeEnderecoDisponivel; i++)
             {
                 this.ListaEnderecoDoModulo.Add(i);
             }
@@ -48,8 +47,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             ListaEnderecoDoSaida = new ObservableCollection<int>();
             var numeroDasSaidas = 12;
 
-            // Inclusive again, giving 13 outputs from 548 through 560.
-            for (var i = 548; i <= 548 + numeroDasSaidas; i++)
+            // Same exclusive bound, 12 outputs from 548 through 559.
+            for (var i = 548; i < 548 + numeroDasSaidas; i++)
             {
                 this.ListaEnderecoDoSaida.Add(i);
             }

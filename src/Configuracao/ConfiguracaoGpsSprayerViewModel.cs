@@ -247,16 +247,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             if (ModeloAplicacaoControladorVeiculo.Controlador == null || DispositivoAplicativo == null)
                 return;            
 
-            // The false flag closes the current port; Baudrate.Value and TipoAntena.Value throw if
-            // those stored values are null.
+            // The false flag closes the current port; unset stored values fall back to the same
+            // defaults the screen loaded.
             var avisoSimulador1 =
                 await Bus.Send(new AlterarSensorPosicaoPrecisoSerial(
                     ModeloAplicacaoControladorVeiculo.SessaoDoDispositivo.Identidade.IdentidadeDispositivo,
                     false,
                     DispositivoAplicativo.Parametros.Porta,
-                    DispositivoAplicativo.Parametros.Baudrate.Value,
+                    DispositivoAplicativo.Parametros.Baudrate ?? 115200,
                     true,
-                    DispositivoAplicativo.Parametros.TipoAntena.Value)).WithSync();
+                    DispositivoAplicativo.Parametros.TipoAntena ?? TipoSensorPosicao.Gps2)).WithSync();
 
             // A failed close is only reported; the save and restart still go ahead.
             if (avisoSimulador1 != AvisosComponenteSimulado.Sucesso)

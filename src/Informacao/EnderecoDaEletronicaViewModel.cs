@@ -150,9 +150,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao
                 Secoes.Add(i);
             }
 
-            // The loop runs once, so Comandos and Sensores each hold only the value 1. Both
-            // collections are filled in the same pass and keep the same length.
-            for (var i = 1; i <= 1; i++)
+            // Four commands and four sensors, 1 to 4, matching the blocks of the address table.
+            // Both collections are filled in the same pass and keep the same length.
+            for (var i = 1; i <= 4; i++)
             {
                 Comandos.Add(i);
                 Sensores.Add(i);

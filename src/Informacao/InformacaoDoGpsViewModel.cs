@@ -103,6 +103,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao {
         }
 
         protected override Task OnRunStarting(Void input) {
+            ObterStatusGps();
+            PopulateTargetData();
             return Task.CompletedTask;
         }
 

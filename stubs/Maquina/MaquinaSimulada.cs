@@ -100,6 +100,8 @@ namespace Solribex.Maquina.Simulacao
                 sensores[sessao.Identidade.IdentidadeDispositivo] = new StatusSensorPosicao();
         }
 
+        public void FecharSessao() => Sessao = null;
+
         public void AdicionarTrabalho(Trabalho trabalho) => trabalhos[trabalho.Identidade] = trabalho;
 
         /// <summary>Stores a device record under its identity.</summary>

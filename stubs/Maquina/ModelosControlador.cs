@@ -263,7 +263,11 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
             ComandoTipoDeLinhaRetaAb = new SynchronizedCommand(() => TipoDeLinha = TipoDeLinhaGuia.RetaAb);
             ComandoTipoDeLinhaCurvaAb = new SynchronizedCommand(() => TipoDeLinha = TipoDeLinhaGuia.CurvaAb);
             ComandoTipoDeLinhaCurvaLivre = new SynchronizedCommand(() => TipoDeLinha = TipoDeLinhaGuia.CurvaLivre);
-            ComandoMarcarPontoA = new SynchronizedCommand(() => PontoA = Sensores.Posicao ?? new Position2D(0, 0));
+            ComandoMarcarPontoA = new SynchronizedCommand(() =>
+            {
+                PontoA = Sensores.Posicao ?? new Position2D(0, 0);
+                PontoACriado?.Invoke(PontoA.Value);
+            });
             ComandoMarcarPontoB = new SynchronizedCommand(MarcarPontoB);
             ComandoApagarTiroReto = new SynchronizedCommand(() => PontoA = PontoB = null);
             ComandoAlinharTiroReto = new SynchronizedCommand(() => TiroRetoAngle = Sensores.Heading?.Value ?? TiroRetoAngle);
@@ -277,6 +281,12 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
             });
             ComandoPintarLinhaAbGuardadaSelecionada = new SynchronizedCommand(() => LinhaAbPintada = LinhaAbGuardadaSelecionada);
         }
+
+        /// <summary>Raised with the point each time point A is marked.</summary>
+        public event Action<Position2D> PontoACriado;
+
+        /// <summary>Raised with the point each time point B is marked.</summary>
+        public event Action<Position2D> PontoBCriado;
 
         public TipoDeLinhaGuia TipoDeLinha
         {
@@ -326,6 +336,7 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
         {
             var a = PontoA;
             PontoB = Sensores.Posicao ?? new Position2D(0, 0);
+            PontoBCriado?.Invoke(PontoB.Value);
             if (a == null || (TipoDeLinha != TipoDeLinhaGuia.RetaAb && TipoDeLinha != TipoDeLinhaGuia.CurvaAb)) return;
             var reta = TipoDeLinha == TipoDeLinhaGuia.RetaAb;
             LinhasAbGuardadas.Add($"{(reta ? "Reta" : "Curva")} AB {LinhasAbGuardadas.Count + 1}");

@@ -178,10 +178,11 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
                 .ConfigureAwait(true);
 
             // Runs after PushAsync completes. SprayerViewModel, its controlling device and the
-            // capacity value must all be set here, or this line throws. No PropertyChanged is
-            // raised, so views bound to CapacidadeTanque or PorcentagemAtualTanque are not told of
-            // the new value.
+            // capacity value must all be set here, or this line throws. Views bound to
+            // CapacidadeTanque or PorcentagemAtualTanque are told of the new value.
             capacidadeTanque = SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
+            RaisePropertyChanged(nameof(CapacidadeTanque));
+            RaisePropertyChanged(nameof(PorcentagemAtualTanque));
         }
 
 

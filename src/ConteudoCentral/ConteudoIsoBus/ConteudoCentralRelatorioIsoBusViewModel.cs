@@ -109,6 +109,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
 
         public SynchronizedCommand BotaoAbrirRelatorioControladorGeo { get; }
 
+        [PropertyChanged.DoNotNotify]
         public bool MenuVistaAbre
         {
             get => this.menuVistaAbre;
@@ -124,6 +125,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             }
         }
 
+        [PropertyChanged.DoNotNotify]
         public bool MenuVistaFecha
         {
             get => this.menuVistaFecha;

@@ -179,10 +179,12 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             // happens on the same context that started the command.
             await NavigationController.PushAsync(encherTanqueViewModel).ConfigureAwait(true);
 
-            // This runs only after PushAsync completes. It assigns the backing field directly, so
-            // no PropertyChanged is raised for CapacidadeTanque or PorcentagemAtualTanque.
+            // This runs only after PushAsync completes. It assigns the backing field directly and
+            // raises PropertyChanged for CapacidadeTanque and PorcentagemAtualTanque.
             // SprayerViewModel and its device parameters must already be set at this point.
             capacidadeTanque = (double)SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
+            RaisePropertyChanged(nameof(CapacidadeTanque));
+            RaisePropertyChanged(nameof(PorcentagemAtualTanque));
         }
 
         public ConfiguracaoSprayer ConfiguracaoSprayer

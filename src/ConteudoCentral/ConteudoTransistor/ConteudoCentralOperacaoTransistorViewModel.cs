@@ -156,9 +156,11 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             // await runs there too.
             await NavigationController.PushAsync(encherTanqueViewModel).ConfigureAwait(true);
             // Read only after the dialog's push completes, and it requires SprayerViewModel to be
-            // set by then. Only the capacity field changes here, and no change notification is
-            // raised for CapacidadeTanque or PorcentagemAtualTanque.
+            // set by then. Only the capacity field changes here, and a change notification is
+            // raised for CapacidadeTanque and PorcentagemAtualTanque.
             capacidadeTanque = SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
+            RaisePropertyChanged(nameof(CapacidadeTanque));
+            RaisePropertyChanged(nameof(PorcentagemAtualTanque));
         }
 
         public ConfiguracaoSprayer ConfiguracaoSprayer

@@ -115,6 +115,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Infrastructure
 }
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Atuadores
 {
+	[PropertyChanged.DoNotNotify]
 	public class Atuador : INotifyPropertyChanged
 	{
 				public Atuador(int numeroAtuador, EstadosDoBotao estado)

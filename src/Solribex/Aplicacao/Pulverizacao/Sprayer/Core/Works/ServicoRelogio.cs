@@ -8,6 +8,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Works
     /// Clock that refreshes the formatted local date and time every second and raises change
     /// notification on the given synchronization context.
     /// </summary>
+    [PropertyChanged.DoNotNotify]
     public class ServicoRelogio : IDisposable, INotifyPropertyChanged
     {
         private readonly Timer timer;
