@@ -48,6 +48,14 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Assert.True(condicao(), $"esperou por {oQue} e ela nao veio");
         }
 
+        /// <summary>Runs the command that pushes T and waits for T on top; the run ends when T closes.</summary>
+        public static async Task<(T Tela, Task Execucao)> Abrir<T>(Hospedeiro h, ICommand comando) where T : class
+        {
+            var execucao = comando.Executar();
+            await AteQue(() => h.Topo<T>() != null, typeof(T).Name);
+            return (h.Topo<T>(), execucao);
+        }
+
         /// <summary>Waits for the system warning screen that a command pushed, for the test to answer it.</summary>
         public static async Task<ModeloApresentacaoAvisoSistema> Aviso(this Hospedeiro hospedeiro)
         {

@@ -110,7 +110,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Guia, async h =>
             {
                 var hub = (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<ISeletorModeloApresentacaoSprayer>().ConteudoAtual;
-                var (endereco, execucao) = await Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
+                var (endereco, execucao) = await Cenario.Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
                 await Responder(h, endereco.AvisoZerarSensorPressaoPopUp, TipoAvisoSistema.ConfirmacaoImportanteSuperior, OpcoesAvisoSistema.Confirmar);
                 Assert.Same(endereco, h.Navegacao.ModeloAtual);
                 await endereco.BtnVoltar.Executar();
@@ -125,7 +125,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var seletor = h.Topo<ISeletorModeloApresentacaoSprayer>();
                 var hub = (ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual;
-                var (info, execucaoInfo) = await Abrir<TesteDeCalibracaoDoComandoInformacaoViewModel>(h, hub.ComandoBtnTesteDeCalibracao);
+                var (info, execucaoInfo) = await Cenario.Abrir<TesteDeCalibracaoDoComandoInformacaoViewModel>(h, hub.ComandoBtnTesteDeCalibracao);
                 await info.Iniciado;
                 foreach (var (comando, tela) in new (ICommand, Type)[]
                 {
@@ -134,7 +134,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 })
                     await AbrirEVoltar(h, comando, tela);
 
-                var (teste, execucaoTeste) = await Abrir<TesteDeCalibracaoDoComandoViewModel>(h, info.BtnTesteDeCalibracao);
+                var (teste, execucaoTeste) = await Cenario.Abrir<TesteDeCalibracaoDoComandoViewModel>(h, info.BtnTesteDeCalibracao);
                 await Ligar(h, teste, OpcoesAvisoSistema.Cancelar);
                 Assert.Equal(EstadosDoTesteDeCalibracao.Parado, teste.Estado);
                 await Ligar(h, teste, OpcoesAvisoSistema.Ligar);
@@ -145,7 +145,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.Equal(EstadosDoTesteDeCalibracao.CalcularPulsos, teste.Estado);
                 Assert.True(teste.BtnCalcularPulsosHabilitado);
 
-                var (calcular, execucaoCalcular) = await Abrir<CalcularPulsosFluxometroComandoViewModel>(h, teste.BtnCalcularPulsos);
+                var (calcular, execucaoCalcular) = await Cenario.Abrir<CalcularPulsosFluxometroComandoViewModel>(h, teste.BtnCalcularPulsos);
                 await calcular.BtnConfirmar.Executar();
                 await execucaoCalcular;
                 Assert.Same(teste, h.Navegacao.ModeloAtual);
@@ -173,14 +173,14 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var hub = (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<ISeletorModeloApresentacaoSprayer>().ConteudoAtual;
                 var registro = h.Maquina.Registro<object>(Pulverizacao);
-                var (tanque, execucao) = await Abrir<ConfigurarTanqueViewModel>(h, hub.ComandoBtnConfigurarTanque);
+                var (tanque, execucao) = await Cenario.Abrir<ConfigurarTanqueViewModel>(h, hub.ComandoBtnConfigurarTanque);
                 await tanque.BtnVoltar.Executar();
                 await execucao;
                 Assert.Empty(Alteracoes(h));
 
                 await Confirmar<ConfigurarTanqueViewModel>(h, hub.ComandoBtnConfigurarTanque, 1);
                 await Confirmar<InerciaDoCorteDasSecoesViewModel>(h, hub.ComandoBtnInerciaDoCorteDeSecao, 2);
-                var (instalacao, execucaoInstalacao) = await Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
+                var (instalacao, execucaoInstalacao) = await Cenario.Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
                 await Confirmar<ConfigurarGuiaDeNavegacaoViewModel>(h, instalacao.BtnConfigurarGuiaDeNavegacao, 3);
                 await instalacao.BtnVoltar.Executar();
                 await execucaoInstalacao;
@@ -197,7 +197,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await Cenario.AteQue(() => h.Maquina.Controladores.Count == 2, "os dois controladores");
                 h.Maquina.GuardarRegistro(AplicativoVeiculo, new DispositivoAplicativo<ParametrosAplicativoVeiculo>(AplicativoVeiculo, new ConfiguracaoAplicativo(0),
                     new ParametrosAplicativoVeiculo { Porta = "COM1", Baudrate = 9600, TipoAntena = TipoSensorPosicao.Gps3 }));
-                var (gps, execucao) = await Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
+                var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
                 await gps.Iniciado;
                 await Cenario.AteQue(() => gps.PortasSeriaisDetectadas.Count > 0, "as portas detectadas");
                 Assert.Equal(new[] { "ttyUSB7" }, gps.PortasSeriaisDetectadas);
@@ -228,7 +228,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var hub = (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<ISeletorModeloApresentacaoSprayer>().ConteudoAtual;
                 await Cenario.AteQue(() => h.Maquina.Controladores.Count == 2, "os dois controladores");
-                var (gps, execucao) = await Abrir<ConfiguracaoGpsSprayerViewModel>(h, hub.ComandoConfigurarGpsSprayer);
+                var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, hub.ComandoConfigurarGpsSprayer);
                 await gps.Iniciado;
                 await Cenario.AteQue(() => gps.PortasSeriaisDetectadas.Count > 0, "as portas padrao");
                 Assert.Equal(new[] { "/dev/cu.usbserial-14410", "COM1", "COM2", "dev/ttyHSL0", "dev/ttyHSL1" }, gps.PortasSeriaisDetectadas);
@@ -257,14 +257,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         private static IEnumerable<AlterarRegistroDispositivo> Alteracoes(Hospedeiro h)
             => h.Maquina.Recebidas.OfType<AlterarRegistroDispositivo>().Where(m => Pulverizacao.Equals(m.Chave));
 
-        /// <summary>Runs the command that pushes T and waits for T on top; the run ends when T closes.</summary>
-        private static async Task<(T Tela, Task Execucao)> Abrir<T>(Hospedeiro h, ICommand comando) where T : class
-        {
-            var execucao = comando.Executar();
-            await Cenario.AteQue(() => h.Topo<T>() != null, typeof(T).Name);
-            return (h.Topo<T>(), execucao);
-        }
-
         /// <summary>Opens the screen that the command pushes and closes it with its back command.</summary>
         private static async Task AbrirEVoltar(Hospedeiro h, ICommand comando, Type tela)
         {
@@ -278,7 +270,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
 
         private static async Task Confirmar<T>(Hospedeiro h, ICommand comando, int alteracoes) where T : class
         {
-            var (tela, execucao) = await Abrir<T>(h, comando);
+            var (tela, execucao) = await Cenario.Abrir<T>(h, comando);
             await Comando(tela, "BtnConfirmar").Executar();
             await execucao;
             await Cenario.AteQue(() => Alteracoes(h).Count() == alteracoes, "a alteracao do registro");

@@ -25,27 +25,19 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Guia,
                 h => teste(h, (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<SeletorPulverizacaoPonteHVeiculoGuia>().ConteudoAtual));
 
-        /// <summary>Runs the command, waits for the screen it pushes and hands back the screen and the run.</summary>
-        private static async Task<(T Tela, Task Execucao)> Abrir<T>(Hospedeiro h, ICommand comando) where T : class
-        {
-            var execucao = comando.Executar();
-            await Cenario.AteQue(() => h.Topo<T>() != null, typeof(T).Name);
-            return (h.Topo<T>(), execucao);
-        }
-
         /// <summary>Opens the screen with the command, pops it as the back button does and waits for the command.</summary>
         private static async Task Visitar<T>(Hospedeiro h, ICommand comando) where T : class
         {
-            var (tela, execucao) = await Abrir<T>(h, comando);
+            var (tela, execucao) = await Cenario.Abrir<T>(h, comando);
             await h.Navegacao.PopAsync(tela);
             await execucao;
         }
 
         private static async Task<(ConfiguracaoDeInstalacaoViewModel, ConfigurarProdutoViewModel, ConfigurarSecoesViewModel)> AbrirSecoes(Hospedeiro h, ConteudoCentralConfiguracaoPonteHViewModel hub)
         {
-            var (instalacao, _) = await Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
-            var (produto, _) = await Abrir<ConfigurarProdutoViewModel>(h, instalacao.BtnProduto);
-            var (secoes, _) = await Abrir<ConfigurarSecoesViewModel>(h, produto.BtnConfigurarSecoes);
+            var (instalacao, _) = await Cenario.Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
+            var (produto, _) = await Cenario.Abrir<ConfigurarProdutoViewModel>(h, instalacao.BtnProduto);
+            var (secoes, _) = await Cenario.Abrir<ConfigurarSecoesViewModel>(h, produto.BtnConfigurarSecoes);
             return (instalacao, produto, secoes);
         }
 
@@ -55,20 +47,20 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             NoHub(async (h, hub) =>
             {
                 var seletor = h.Topo<SeletorPulverizacaoPonteHVeiculoGuia>();
-                var (instalacao, execInstalacao) = await Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
+                var (instalacao, execInstalacao) = await Cenario.Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
                 Assert.Equal(new object[] { h.Principal, seletor, instalacao }, h.Navegacao.Modelos);
                 await Visitar<ConfigurarGuiaDeNavegacaoViewModel>(h, instalacao.BtnConfigurarGuiaDeNavegacao);
                 await Visitar<ConfigurarBotoeiraDeTrabalhoViewModel>(h, instalacao.BtnConfigurarBotoeiraDeTrabalho);
                 await Visitar<ConfigurarVelocidadeSimulacaoStartViewModel>(h, instalacao.BtnSimularVelocidadeNoStart);
 
-                var (produto, execProduto) = await Abrir<ConfigurarProdutoViewModel>(h, instalacao.BtnProduto);
+                var (produto, execProduto) = await Cenario.Abrir<ConfigurarProdutoViewModel>(h, instalacao.BtnProduto);
                 await Visitar<ConfiguracaoSensorPressaoViewModel>(h, produto.BtnSensorDePressao);
                 await Visitar<ConfigurarTanqueViewModel>(h, produto.BtnConfigurarTanque);
                 await Visitar<FaixaDeErroDoComandoViewModel>(h, produto.BtnFaixaDeErroDoComando);
                 await Visitar<EnderecoDaEletronicaViewModel>(h, produto.BtnEnderecoDaEletronica);
 
-                var (secoes, execSecoes) = await Abrir<ConfigurarSecoesViewModel>(h, produto.BtnConfigurarSecoes);
-                var (largura, execLargura) = await Abrir<LarguraDasSecoesViewModel>(h, secoes.BtnLarguraDasSecoes);
+                var (secoes, execSecoes) = await Cenario.Abrir<ConfigurarSecoesViewModel>(h, produto.BtnConfigurarSecoes);
+                var (largura, execLargura) = await Cenario.Abrir<LarguraDasSecoesViewModel>(h, secoes.BtnLarguraDasSecoes);
                 Assert.Equal(EstadosDoBotao.Pressionado, secoes.EstadoBtnLarguraDasSecoes);
                 await largura.BtnConfirmar.Executar();
                 await execLargura;
@@ -116,8 +108,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         {
             NoHub(async (h, hub) =>
             {
-                var (instalacao, _) = await Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
-                var (botoeira, execBotoeira) = await Abrir<ConfigurarBotoeiraDeTrabalhoViewModel>(h, instalacao.BtnConfigurarBotoeiraDeTrabalho);
+                var (instalacao, _) = await Cenario.Abrir<ConfiguracaoDeInstalacaoViewModel>(h, hub.ComandoBtnConfiguracaoDeInstalacao);
+                var (botoeira, execBotoeira) = await Cenario.Abrir<ConfigurarBotoeiraDeTrabalhoViewModel>(h, instalacao.BtnConfigurarBotoeiraDeTrabalho);
                 Assert.Equal(Enumerable.Range(215496, 12), botoeira.ListaDeEndereco);
                 Assert.Equal(botoeira.ListaDeEndereco[0], botoeira.EnderecoSelecionado);
                 Assert.Equal(TipoDeBotoeira.Switch, botoeira.TipoDeBotoeiraSelecionada);
@@ -145,7 +137,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         {
             NoHub(async (h, hub) =>
             {
-                var (eletronica, execEletronica) = await Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
+                var (eletronica, execEletronica) = await Cenario.Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
                 var tabela = eletronica.ListaDeEnderecoEletronica;
                 Assert.Equal(20, tabela.Count);
                 Assert.Equal(tabela.Where(l => l.Tipo == "Comando").Select(l => l.Componente), eletronica.Comandos.Select(n => "Comando " + n));
@@ -183,22 +175,22 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var modulos = Enumerable.Range(2548791, 12);
                 var saidas = Enumerable.Range(548, 12);
-                var (comando, execComando) = await Abrir<ConfiguracaoDeEnderecoDoComandoViewModel>(h, hub.ComandoBtnEndereco);
+                var (comando, execComando) = await Cenario.Abrir<ConfiguracaoDeEnderecoDoComandoViewModel>(h, hub.ComandoBtnEndereco);
                 Assert.Equal(modulos, comando.ListaEnderecoDoModulo);
                 Assert.Equal(saidas, comando.ListaEnderecoDoSaida);
                 Assert.Equal((2548791, 548), (comando.EnderecoDoModuloSelecionada, comando.EnderecoDoSaidaSelecionada));
                 await comando.BtnConfirmar.Executar();
                 await execComando;
 
-                var (eletronica, _) = await Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
-                var (sensor, execSensor) = await Abrir<ConfiguracaoEnderecoSensorDePressaoViewModel>(h, eletronica.ConfiguracaoEnderecoSensorDePressao);
+                var (eletronica, _) = await Cenario.Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
+                var (sensor, execSensor) = await Cenario.Abrir<ConfiguracaoEnderecoSensorDePressaoViewModel>(h, eletronica.ConfiguracaoEnderecoSensorDePressao);
                 Assert.Equal(modulos, sensor.ListaDeEnderecosModulo);
                 Assert.Equal(saidas, sensor.ListaDeEnderecosSaida);
                 Assert.Equal((2548791, 548), (sensor.EnderecoModuloSelecionado, sensor.EnderecoSaidaSelecionado));
                 await sensor.BtnVoltar.Executar();
                 await execSensor;
 
-                var (atuador, execAtuador) = await Abrir<ConfiguracaoDeEnderecoAtuadorViewModel>(h, eletronica.ConfiguracaoDeEnderecoAtuador);
+                var (atuador, execAtuador) = await Cenario.Abrir<ConfiguracaoDeEnderecoAtuadorViewModel>(h, eletronica.ConfiguracaoDeEnderecoAtuador);
                 Assert.Equal(modulos, atuador.ListaDeEnderecosDoModulo);
                 Assert.Equal(saidas, atuador.ListaDeEnderecoDoSaida);
                 Assert.Equal((2548791, 548), (atuador.EnderecosDoModulo, atuador.EnderecoDoSaida));
@@ -214,7 +206,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             NoHub(async (h, hub) =>
             {
                 var (_, _, secoes) = await AbrirSecoes(h, hub);
-                var (largura, _) = await Abrir<LarguraDasSecoesViewModel>(h, secoes.BtnLarguraDasSecoes);
+                var (largura, _) = await Cenario.Abrir<LarguraDasSecoesViewModel>(h, secoes.BtnLarguraDasSecoes);
                 Assert.Equal((true, false, 1), (largura.SetasSecoesVisiveis, largura.TabelaListaDeSecoesVisiveis, largura.NumeroSecaoSelecionada));
                 foreach (var (numero, valor) in new[] { (1, 50), (2, 60), (3, 70) })
                 {
@@ -243,7 +235,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         {
             NoHub(async (h, hub) =>
             {
-                var (velocidade, execVelocidade) = await Abrir<ConfigurarVelocidadeSimulacaoStartViewModel>(h, hub.ComandoBtnVelocidadeDeSimulacao);
+                var (velocidade, execVelocidade) = await Cenario.Abrir<ConfigurarVelocidadeSimulacaoStartViewModel>(h, hub.ComandoBtnVelocidadeDeSimulacao);
                 Assert.Equal(0f, velocidade.VelocidadeDeSimulacao);
                 var execAviso = velocidade.BtnInformacaoAvisoVelocidade.Executar();
                 var aviso = await h.Aviso();
@@ -263,7 +255,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             NoHub(async (h, hub) =>
             {
                 var (_, _, secoes) = await AbrirSecoes(h, hub);
-                var (aplicacao, execAplicacao) = await Abrir<DistanciaEntreGpsEaAplicacaoViewModel>(h, secoes.BtnDistanciaEntreOGpsEAAplicacao);
+                var (aplicacao, execAplicacao) = await Cenario.Abrir<DistanciaEntreGpsEaAplicacaoViewModel>(h, secoes.BtnDistanciaEntreOGpsEAAplicacao);
                 Assert.Equal((EstadosDoBotao.Pressionado, EstadosDoBotao.Normal), (aplicacao.EstadoBtnDistanciaGpsAplicacaoParaFrente, aplicacao.EstadoBtnDistanciaGpsAplicacaoParaTras));
                 await aplicacao.BtnDistanciaGpsAplicacaoParaTras.Executar();
                 Assert.Equal((EstadosDoBotao.Normal, EstadosDoBotao.Pressionado), (aplicacao.EstadoBtnDistanciaGpsAplicacaoParaFrente, aplicacao.EstadoBtnDistanciaGpsAplicacaoParaTras));
@@ -273,7 +265,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await execAplicacao;
 
                 secoes.CheckBoxDeslocamentoSecaoCentral = true;
-                var (central, execCentral) = await Abrir<DistanciaEntreGpsEaSecaoCentralViewModel>(h, secoes.BtnDeslocamentoDaSecaoCentral);
+                var (central, execCentral) = await Cenario.Abrir<DistanciaEntreGpsEaSecaoCentralViewModel>(h, secoes.BtnDeslocamentoDaSecaoCentral);
                 Assert.Equal((EstadosDoBotao.Pressionado, EstadosDoBotao.Normal), (central.EstadoBtnDistanciaGpsSecaoCentralParaFrente, central.EstadoBtnDistanciaGpsSecaoCentralParaTras));
                 await central.BtnDistanciaGpsSecaoCentralParaTras.Executar();
                 Assert.Equal((EstadosDoBotao.Normal, EstadosDoBotao.Pressionado), (central.EstadoBtnDistanciaGpsSecaoCentralParaFrente, central.EstadoBtnDistanciaGpsSecaoCentralParaTras));
@@ -290,8 +282,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         {
             NoHub(async (h, hub) =>
             {
-                var (calibracao, _) = await Abrir<TesteDeCalibracaoDoComandoInformacaoViewModel>(h, hub.ComandoBtnTesteDeCalibracao);
-                var (dose, execDose) = await Abrir<DoseTeoricaViewModel>(h, calibracao.BtnDoseTeorica);
+                var (calibracao, _) = await Cenario.Abrir<TesteDeCalibracaoDoComandoInformacaoViewModel>(h, hub.ComandoBtnTesteDeCalibracao);
+                var (dose, execDose) = await Cenario.Abrir<DoseTeoricaViewModel>(h, calibracao.BtnDoseTeorica);
                 Assert.Equal((false, true), (dose.TelaTaxaFixaVisivel, dose.TelaTaxaVariadaVisivel));
                 await dose.BtnImagemDoseTeoricaClicada.Executar();
                 Assert.Equal((true, false), (dose.TelaTaxaFixaVisivel, dose.TelaTaxaVariadaVisivel));
