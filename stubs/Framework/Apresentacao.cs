@@ -59,17 +59,14 @@ namespace Solribex.Presentation.View.UseCase
         protected virtual Task OnRunFinishing() => Task.CompletedTask;
 
         /// <summary>Ends the current run with the given result.</summary>
-        protected async Task Finish(TResult result)
+        protected Task Finish(TResult result) => Concluir(result);
+
+        void IModeloEmExecucao.Concluir(object resultado) => _ = Concluir(resultado);
+
+        private async Task Concluir(object resultado)
         {
             if (conclusao.Task.IsCompleted) return;
             await OnRunFinishing().ConfigureAwait(true);
-            conclusao.TrySetResult(result);
-        }
-
-        void IModeloEmExecucao.Concluir(object resultado)
-        {
-            if (conclusao.Task.IsCompleted) return;
-            _ = OnRunFinishing();
             conclusao.TrySetResult(resultado);
         }
 

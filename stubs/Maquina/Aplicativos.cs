@@ -2,6 +2,7 @@
 // .ModeloApresentacao.Aplicativos.ModuloSprayer): the main app model that opens the screen of
 // the session's controller kind and vehicle, and the bases of those screens, each holding its
 // spraying and vehicle controller models.
+using System;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -179,7 +180,7 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSp
         where T6 : PresentationModelBase<SessaoDoDispositivo, Void>
         where T7 : PresentationModelBase<SessaoDoDispositivo, Void>
     {
-        private readonly object[] fabricas;
+        private readonly Func<SessaoDoDispositivo, Task>[] abrir;
 
         protected AplicativoSprayer(Bus bus, MessageDialog messageDialog, NavigationController navigationController, SynchronizationContext synchronizationContext,
             Factory<PresenterBase<T0, SessaoDoDispositivo, Void>> fabrica0, Factory<PresenterBase<T1, SessaoDoDispositivo, Void>> fabrica1,
@@ -191,7 +192,11 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSp
             MessageDialog = messageDialog;
             NavigationController = navigationController;
             SynchronizationContext = synchronizationContext;
-            fabricas = new object[] { fabrica0, fabrica1, fabrica2, fabrica3, fabrica4, fabrica5, fabrica6, fabrica7 };
+            abrir = new Func<SessaoDoDispositivo, Task>[]
+            {
+                s => Abrir(fabrica0, s), s => Abrir(fabrica1, s), s => Abrir(fabrica2, s), s => Abrir(fabrica3, s),
+                s => Abrir(fabrica4, s), s => Abrir(fabrica5, s), s => Abrir(fabrica6, s), s => Abrir(fabrica7, s)
+            };
         }
 
         public Bus Bus { get; }
@@ -205,29 +210,18 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSp
         protected override async Task OnRunStarting(SessaoDoDispositivo input)
         {
             var indice = (int)input.TipoControlador + (input.Veiculo == TipoVeiculoSessao.Guia ? 4 : 0);
-            var tela = indice switch
-            {
-                0 => Abrir((Factory<PresenterBase<T0, SessaoDoDispositivo, Void>>)fabricas[0], input),
-                1 => Abrir((Factory<PresenterBase<T1, SessaoDoDispositivo, Void>>)fabricas[1], input),
-                2 => Abrir((Factory<PresenterBase<T2, SessaoDoDispositivo, Void>>)fabricas[2], input),
-                3 => Abrir((Factory<PresenterBase<T3, SessaoDoDispositivo, Void>>)fabricas[3], input),
-                4 => Abrir((Factory<PresenterBase<T4, SessaoDoDispositivo, Void>>)fabricas[4], input),
-                5 => Abrir((Factory<PresenterBase<T5, SessaoDoDispositivo, Void>>)fabricas[5], input),
-                6 => Abrir((Factory<PresenterBase<T6, SessaoDoDispositivo, Void>>)fabricas[6], input),
-                _ => Abrir((Factory<PresenterBase<T7, SessaoDoDispositivo, Void>>)fabricas[7], input)
-            };
-            await tela.Iniciado.ConfigureAwait(true);
+            await abrir[indice](input).ConfigureAwait(true);
         }
 
-        private (Task Iniciado, Task Fechado) Abrir<T>(Factory<PresenterBase<T, SessaoDoDispositivo, Void>> fabrica, SessaoDoDispositivo sessao)
+        /// <summary>Pushes the screen with the session; ends once the screen has started.</summary>
+        private Task Abrir<T>(Factory<PresenterBase<T, SessaoDoDispositivo, Void>> fabrica, SessaoDoDispositivo sessao)
             where T : PresentationModelBase<SessaoDoDispositivo, Void>
         {
             var presenter = fabrica.Create();
             ModeloAberto = presenter.Model;
             OnPropertyChanged(nameof(ModeloAberto));
-            var fechado = NavigationController.PushAsync(presenter, sessao);
-            _ = FinalizarAoFechar(fechado);
-            return (presenter.Model.Iniciado, fechado);
+            _ = FinalizarAoFechar(NavigationController.PushAsync(presenter, sessao));
+            return presenter.Model.Iniciado;
         }
 
         private async Task FinalizarAoFechar(Task fechado)
