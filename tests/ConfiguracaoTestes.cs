@@ -105,20 +105,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         }
 
         [Fact]
-        public void EnderecoDaEletronicaPerguntaOZeroDoSensorEVoltaParaATela()
-        {
-            Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Guia, async h =>
-            {
-                var hub = (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<ISeletorModeloApresentacaoSprayer>().ConteudoAtual;
-                var (endereco, execucao) = await Cenario.Abrir<EnderecoDaEletronicaViewModel>(h, hub.ComandoBtnEnderecoDaEletronica);
-                await Responder(h, endereco.AvisoZerarSensorPressaoPopUp, TipoAvisoSistema.ConfirmacaoImportanteSuperior, OpcoesAvisoSistema.Confirmar);
-                Assert.Same(endereco, h.Navegacao.ModeloAtual);
-                await endereco.BtnVoltar.Executar();
-                await execucao;
-            });
-        }
-
-        [Fact]
         public void TesteDeCalibracaoAbreComASessaoSeusMenusEASequenciaLigarColetarCalcular()
         {
             Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Guia, async h =>

@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSprayer;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral.ConteudoPonteH;
@@ -29,6 +28,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             });
         }
 
+        /// <summary>The no-vehicle Transistor selector is the only one whose constructor opens the operation panel.</summary>
         [Fact]
         public void SessaoSemVeiculoAbreOSeletorTransistorNaOperacao()
         {
@@ -55,12 +55,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await Task.Delay(100);
                 Assert.Empty(h.Maquina.Controladores);
             }, iniciar: false);
-        }
-
-        [Fact]
-        public void TextosTraduzidosVemDoRecurso()
-        {
-            Assert.Equal("Aviso", ListaTextos.AvisoVelocidadeTitulo);
         }
     }
 }

@@ -161,6 +161,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.Equal(ListaTextos.AvisoZerarSensorPressaoPopUpLinha1, aviso.Entrada.Linha1);
                 await aviso.SelecionarOpcao(OpcoesAvisoSistema.Confirmar);
                 await execAviso;
+                Assert.Same(eletronica, h.Navegacao.ModeloAtual);
 
                 await eletronica.BtnConfirmar.Executar();
                 await execEletronica;

@@ -115,7 +115,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                     Assert.IsType(painel, root.ConteudoAtual);
                 }
 
-                // The dose screen refuses a null session as it starts, so the push ends in error then.
+                // The dose screen is pushed with the root's session; leaving it returns to the root.
                 var dose = root.BtnDoseTeorica.Executar();
                 await Cenario.AteQue(() => h.Topo<DoseTeoricaViewModel>() != null, "a tela de dose");
                 await h.Topo<DoseTeoricaViewModel>().BtnVoltar.Executar();

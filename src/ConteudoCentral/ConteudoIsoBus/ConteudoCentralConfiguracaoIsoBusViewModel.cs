@@ -80,7 +80,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Factory<Solribex.Presentation.View.UseCase.PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>>
                 fabricaConfigurarVelocidadeSimulacaoStartViewModel,
             Factory<Solribex.Presentation.View.UseCase.PresenterBase<InformacaoDoSistemaViewModel, Void, Void>> fabricaInformacaoDoSistemaViewModel,
-            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, SprayerViewModel sprayerViewModel)
+            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter,
+            SprayerViewModel sprayerViewModel)
         {
             SprayerViewModel = sprayerViewModel;
             this.navigationController = navigationController;
@@ -330,8 +331,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             
             // The device session is read from SprayerViewModel on every press, not when the
             // presenter is created. The reused calibration screen therefore always gets the
-            // current session. SprayerViewModel must be assigned before this button is used, or
-            // dereferencing it throws NullReferenceException.
+            // current session. SprayerViewModel comes through the constructor.
             await navigationController.PushAsync(this.testeDeCalibracaoDoComandoInformacaoViewModel, this.SprayerViewModel.SessaoDoDispositivo).ConfigureAwait(true);
         }
 

@@ -177,8 +177,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             await NavigationController.PushAsync(encherTanqueViewModel)
                 .ConfigureAwait(true);
 
-            // Runs after PushAsync completes. SprayerViewModel, its controlling device and the
-            // capacity value must all be set here, or this line throws. Views bound to
+            // Runs after PushAsync completes. SprayerViewModel comes through the constructor; its
+            // controlling device and the capacity value must be set here, or this line throws. Views bound to
             // CapacidadeTanque or PorcentagemAtualTanque are told of the new value.
             capacidadeTanque = SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
             RaisePropertyChanged(nameof(CapacidadeTanque));

@@ -49,7 +49,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             Factory<PresenterBase<ConfiguracaoDeEnderecoDoComandoViewModel, Void, Void>> fabricaConfiguracaoDeEnderecoDoComandoViewModel,
             Factory<PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel,
             Factory<PresenterBase<InformacaoDoSistemaViewModel, Void, Void>> fabricaInformacaoDoSistemaViewModel,
-            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter, SprayerViewModel sprayerViewModel)
+            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter,
+            SprayerViewModel sprayerViewModel)
         {
             SprayerViewModel = sprayerViewModel;
             // Every sub-screen is opened through this controller. The dialog result in the
@@ -167,7 +168,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
         #region Propriedades
 
         /// <summary>
-        /// Set from outside after construction. The calibration test handler reads the device
+        /// Comes through the constructor. The calibration test handler reads the device
         /// session from it, and the zero-sensor confirmation raises a change notification under
         /// this property's name.
         /// </summary>
@@ -338,8 +339,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
                 this.testeDeCalibracaoDoComandoInformacaoViewModel = fabricaTesteDeCalibracaoDoComandoInformacaoViewModel.Create();
             }
             // The calibration test is the only sub-screen that receives input: the current device
-            // session taken from SprayerViewModel. SprayerViewModel must be set before this
-            // command runs, because it is dereferenced with no null check. The session is read at
+            // session taken from SprayerViewModel, which comes through the constructor and is
+            // dereferenced with no null check. The session is read at
             // each press, so a reused presenter is handed the current session, not the one from
             // its first opening.
             await navigationController.PushAsync(testeDeCalibracaoDoComandoInformacaoViewModel,

@@ -208,8 +208,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
                     fabricaConfigurarVelocidadeSimulacaoStartViewModel,
             Factory<PresenterBase<InformacaoDoSistemaViewModel, Void, Void>>
                     fabricaInformacaoDoSistemaViewModel,
-            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter
-            , SprayerViewModel sprayerViewModel)
+            Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter,
+            SprayerViewModel sprayerViewModel)
         {
             SprayerViewModel = sprayerViewModel;
             
@@ -402,9 +402,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
                 testeDeCalibracaoDoComandoInformacaoViewModel = fabricaTesteDeCalibracaoDoComandoInformacaoViewModel.Create();
             }
 
-            // The test screen takes the device session as its input, so SprayerViewModel must be
-            // set before this button is pressed. If it is null, reading SessaoDoDispositivo throws
-            // here, before any navigation.
+            // The test screen takes the device session as its input, read from the
+            // SprayerViewModel that the constructor received.
             await navigationController.PushAsync(testeDeCalibracaoDoComandoInformacaoViewModel,
                     SprayerViewModel.SessaoDoDispositivo)
                 .ConfigureAwait(true);

@@ -155,8 +155,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             // ConfigureAwait(true) resumes on the captured context, so the field update after the
             // await runs there too.
             await NavigationController.PushAsync(encherTanqueViewModel).ConfigureAwait(true);
-            // Read only after the dialog's push completes, and it requires SprayerViewModel to be
-            // set by then. Only the capacity field changes here, and a change notification is
+            // Read only after the dialog's push completes, from the SprayerViewModel that the
+            // constructor received. Only the capacity field changes here, and a change notification is
             // raised for CapacidadeTanque and PorcentagemAtualTanque.
             capacidadeTanque = SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
             RaisePropertyChanged(nameof(CapacidadeTanque));
