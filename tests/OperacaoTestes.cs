@@ -137,9 +137,6 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 var controlador = veiculo == TipoVeiculoSessao.Guia;
                 if (controlador)
                     await Cenario.AteQue(() => ((ConfiguracaoSprayer)seletor).ModeloAplicacaoControladorPulverizacao.Controlador != null, "o controlador");
-                await seletor.ExibirRelatorio.Executar();
-                dynamic painel = seletor.ConteudoAtual;
-
                 var p = new Position2D(0, 0);
                 var agora = DateTime.Now;
                 var itens = new Telemetria[]
@@ -151,11 +148,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                     await h.Maquina.RegistrarTelemetria(Hospedeiro.Dispositivo, DoTrabalho(Hospedeiro.Trabalho), item);
                 await h.Maquina.RegistrarTelemetria(Hospedeiro.Dispositivo, DoTrabalho(new IdentidadeTrabalho(8)), new TelemetriaPontual(p, 9, agora));
 
-                Assert.False(await painel.ObterTelemetriasContinuasResumidas());
-                Assert.False(await painel.ObterTelemetriasIntermitentes());
-                Assert.False(await painel.ObterTelemetriasIntermitentesResumidas());
-                Assert.False(await painel.ObterTelemetriasPontuais());
-                Assert.False(await painel.ObterTelemetriasPontuaisResumidas());
+                await seletor.ExibirRelatorio.Executar();
+                dynamic painel = seletor.ConteudoAtual;
 
                 UmaColecaoCom(painel.TelemetriasIntermitentes, itens[1]);
                 UmaColecaoCom(painel.TelemetriasIntermitentesResumidas, itens[2]);
@@ -179,10 +173,11 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(TipoControladorSessao.IsoBus, TipoVeiculoSessao.Nenhum, async h =>
             {
                 // Built but not yet run, the selector has handed itself to its panels and has no job.
-                h.Obter<SeletorPulverizacaoIsoBus>();
+                var seletor = h.Obter<SeletorPulverizacaoIsoBus>();
                 var painel = h.Obter<ConteudoCentralRelatorioIsoBusViewModel>();
                 await h.Maquina.RegistrarTelemetria(Hospedeiro.Dispositivo, DoTrabalho(Hospedeiro.Trabalho), new TelemetriaPontual(new Position2D(0, 0), 4, DateTime.Now));
-                Assert.False(await painel.ObterTelemetriasPontuais());
+                await seletor.ExibirRelatorio.Executar();
+                Assert.Same(painel, seletor.ConteudoAtual);
                 Assert.Empty(painel.TelemetriasPontuais);
                 Assert.Empty(h.Maquina.Recebidas.OfType<ObterTodasTelemetriasPontualPorTrabalhoPorAplicacao>());
             }, iniciar: false);

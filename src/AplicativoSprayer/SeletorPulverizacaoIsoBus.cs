@@ -236,10 +236,14 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
       return Task.CompletedTask;
     }
 
-    private Task TarefaExibirRelatorio()
+    private async Task TarefaExibirRelatorio()
     {
       ConteudoAtual = relatorio;
-      return Task.CompletedTask;
+      await relatorio.ObterTelemetriasContinuasResumidas().WithSync();
+      await relatorio.ObterTelemetriasIntermitentes().WithSync();
+      await relatorio.ObterTelemetriasIntermitentesResumidas().WithSync();
+      await relatorio.ObterTelemetriasPontuais().WithSync();
+      await relatorio.ObterTelemetriasPontuaisResumidas().WithSync();
     }
 
     private Task TarefaExibirNavegacao()

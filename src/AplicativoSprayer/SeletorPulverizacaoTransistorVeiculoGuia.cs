@@ -565,11 +565,15 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             
         }
 
-        private Task TarefaExibirRelatorio()
+        private async Task TarefaExibirRelatorio()
         {
             EnumTiposDeTelas = EnumTiposDeTelas.Relatorio;
             ConteudoAtual = relatorio;
-            return Task.CompletedTask;
+            await relatorio.ObterTelemetriasContinuasResumidas().WithSync();
+            await relatorio.ObterTelemetriasIntermitentes().WithSync();
+            await relatorio.ObterTelemetriasIntermitentesResumidas().WithSync();
+            await relatorio.ObterTelemetriasPontuais().WithSync();
+            await relatorio.ObterTelemetriasPontuaisResumidas().WithSync();
         }
 
         /// <summary>
