@@ -21,7 +21,9 @@ using Solribex.Framework.Infraestrutura.Native;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloVeiculo.Aplicativos;
+using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosControlando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
+using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposAplicacao;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposControlador;
 using Solribex.Maquina.Controladores.Mensagens.ModuloBase.Controladores;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloBasico.SensoresPosicao.Dados;
@@ -158,11 +160,13 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Guia, async h =>
             {
                 var hub = (ConteudoCentralConfiguracaoPonteHViewModel)h.Topo<ISeletorModeloApresentacaoSprayer>().ConteudoAtual;
-                var registro = h.Maquina.Registro<object>(Pulverizacao);
                 var (tanque, execucao) = await Cenario.Abrir<ConfigurarTanqueViewModel>(h, hub.ComandoBtnConfigurarTanque);
+                // A bound view edits the controller's loaded parameters; the machine's record changes only on a save.
+                tanque.ConfiguracaoSprayer.ModeloAplicacaoControladorPulverizacao.Parametros.CapacidadeDoTanqueEmLitros = 2500;
                 await tanque.BtnVoltar.Executar();
                 await execucao;
                 Assert.Empty(Alteracoes(h));
+                Assert.Equal(2000f, Capacidade(h));
 
                 await Confirmar<ConfigurarTanqueViewModel>(h, hub.ComandoBtnConfigurarTanque, 1);
                 await Confirmar<InerciaDoCorteDasSecoesViewModel>(h, hub.ComandoBtnInerciaDoCorteDeSecao, 2);
@@ -170,7 +174,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await Confirmar<ConfigurarGuiaDeNavegacaoViewModel>(h, instalacao.BtnConfigurarGuiaDeNavegacao, 3);
                 await instalacao.BtnVoltar.Executar();
                 await execucaoInstalacao;
-                Assert.All(Alteracoes(h), m => Assert.Same(registro, m.Registro));
+                Assert.Equal(2500f, Capacidade(h));
             });
         }
 
@@ -204,6 +208,23 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.Contains(h.Maquina.Recebidas, m => m is FinalizarControlador f && f.IdentidadeControlando == Veiculo);
                 Assert.True(h.Maquina.Controladores.ContainsKey(Veiculo));
                 Assert.Empty(h.Dialogos.Exibidos);
+            }, ajustar: s => s.AddSingleton<SerialPortFactory>(new Portas("ttyUSB7")));
+
+            // Without a guidance vehicle the screen opens on the session's device; with no vehicle controller, confirming changes nothing.
+            Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Nenhum, async h =>
+            {
+                var seletor = h.Topo<ISeletorModeloApresentacaoSprayer>();
+                h.Maquina.GuardarRegistro(AplicativoVeiculo, new DispositivoAplicativo<ParametrosAplicativoVeiculo>(AplicativoVeiculo, new ConfiguracaoAplicativo(0),
+                    new ParametrosAplicativoVeiculo { Porta = "COM1", Baudrate = 9600, TipoAntena = TipoSensorPosicao.Gps3 }));
+                var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
+                await gps.Iniciado;
+                Assert.Equal(("COM1", 9600u, TipoSensorPosicao.Gps3), (gps.ParametroNomeDaPortaSerial, gps.BaundrateSelecionado, gps.TipoAntenaSelecionado));
+                gps.ParametroNomeDaPortaSerial = "ttyUSB7";
+                await gps.BtnConfirmar.Executar();
+                await execucao;
+                Assert.Same(seletor, h.Navegacao.ModeloAtual);
+                Assert.Empty(h.Maquina.Recebidas.OfType<AlterarSensorPosicaoPrecisoSerial>());
+                Assert.Equal("COM1", h.Maquina.Registro<DispositivoAplicativo<ParametrosAplicativoVeiculo>>(AplicativoVeiculo).Parametros.Porta);
             }, ajustar: s => s.AddSingleton<SerialPortFactory>(new Portas("ttyUSB7")));
         }
 
@@ -239,6 +260,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
         }
 
         private static ICommand Comando(object modelo, string nome) => (ICommand)modelo.GetType().GetProperty(nome).GetValue(modelo);
+
+        private static float? Capacidade(Hospedeiro h)
+            => h.Maquina.Registro<DispositivoControlando<ParametroTipoAplicacaoPulverizacao>>(Pulverizacao).Parametros.CapacidadeDoTanqueEmLitros;
 
         private static IEnumerable<AlterarRegistroDispositivo> Alteracoes(Hospedeiro h)
             => h.Maquina.Recebidas.OfType<AlterarRegistroDispositivo>().Where(m => Pulverizacao.Equals(m.Chave));

@@ -214,6 +214,17 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await run;
                 Assert.IsType<SeletorPulverizacaoTransistorVeiculoGuia>(h.Navegacao.ModeloAtual);
             });
+
+            // Without a guidance vehicle the screen still follows the device's position.
+            Cenario.Executar(TipoControladorSessao.IsoBus, TipoVeiculoSessao.Nenhum, async h =>
+            {
+                var hub = (ConteudoCentralConfiguracaoIsoBusViewModel)h.Topo<SeletorPulverizacaoIsoBus>().ConteudoAtual;
+                var (gps, run) = await Cenario.Abrir<InformacaoDoGpsViewModel>(h, hub.ComandoBtnInformacaoDoGps);
+                await h.Maquina.LerSensorPosicao(Hospedeiro.Dispositivo, new Position2D(3, 0), 5, 0, 9, 3);
+                Assert.Equal(new[] { 3.0 }, gps.PositionsToDrawList.Select(x => x.Latitude));
+                await gps.BtnVoltar.Executar();
+                await run;
+            });
         }
 
         private static IdentidadeTrabalhoPorAplicacao DoTrabalho(IdentidadeTrabalho trabalho) =>

@@ -202,6 +202,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var seletor = h.Topo<SeletorPulverizacaoPonteHVeiculoGuia>();
                 var veiculo = seletor.ModeloAplicacaoControladorVeiculoGuia;
+                await h.Maquina.LerSensorPosicao(Hospedeiro.Dispositivo, new Position2D(0, 0), 8, 0, 12, 1);
                 foreach (var botao in new[] { seletor.BotaoRetaAB, seletor.BotaoPontoA, seletor.BotaoPontoB, seletor.BotaoCurvaLivre, seletor.BotaoGravarCurvaLivre })
                     await botao.Executar();
                 Assert.Equal(new[] { "Reta AB 1", "Curva Livre 2" }, veiculo.LinhasAbGuardadas);

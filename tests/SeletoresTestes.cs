@@ -136,13 +136,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.Equal(TipoDeLinhaGuia.CurvaAb, v.TipoDeLinha);
                 await s.BotaoRetaAB.Executar();
                 await s.BotaoPontoA.Executar();
+                Assert.Null(v.PontoA);
+                await Ler(h, P1);
                 await s.BotaoPontoB.Executar();
+                Assert.Equal(P1, v.PontoB);
                 await s.BotaoApagarLinhaTiroReto.Executar();
                 Assert.Null(v.PontoA ?? v.PontoB);
                 await s.BotaoCurvaLivre.Executar();
                 await s.BotaoGravarCurvaLivre.Executar();
                 Assert.Equal(TipoDeLinhaGuia.CurvaLivre, v.TipoDeLinha);
-                Assert.Equal(new[] { "Reta AB 1", "Curva Livre 2" }, v.LinhasAbGuardadas);
+                Assert.Equal(new[] { "Curva Livre 1" }, v.LinhasAbGuardadas);
             });
         }
 
@@ -152,6 +155,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             NosDoisGuias(async (h, s, navegacao) =>
             {
                 var v = h.Obter<ModeloAplicacaoControladorVeiculoGuia>();
+                await s.BotaoCriarBandeira.Executar();
+                Assert.Empty(v.Bandeiras);
                 await Ler(h, P1);
                 await s.BotaoCriarBandeira.Executar();
                 await Ler(h, P2);
@@ -197,6 +202,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await s.BotaoBussola.Executar();
                 Assert.False((bool)navegacao.MenuBussola || v.BussolaAberta);
                 Assert.Equal((75f, 75f), (v.TiroRetoAngle, (float)navegacao.AnguloBussolaLabel));
+                await Alinhar(200);
+                await ((ICommand)navegacao.ComandoCancelarBussola).Executar();
+                Assert.Equal(200f, v.TiroRetoAngle);
 
                 await s.BotaoBordadura.Executar();
                 await s.BotaoRealinhar.Executar();

@@ -15,8 +15,6 @@ namespace Solribex.Framework.Aplicacao.Messaging
     {
     }
 
-    public delegate Task TransientEventMessageHandlerDelegate<T>(T evento, CancellationToken cancellationToken);
-
     /// <summary>An event handler given as an object rather than a method.</summary>
     public sealed class TransientEventMessageHandler<T>
     {

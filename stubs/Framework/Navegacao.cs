@@ -13,9 +13,6 @@ namespace Solribex.Presentation.View
     {
         private readonly List<(object Presenter, IModeloEmExecucao Modelo)> pilha = new List<(object, IModeloEmExecucao)>();
 
-        /// <summary>Raised whenever the stack changes.</summary>
-        public event EventHandler PilhaAlterada;
-
         public int NavigationStackCount => pilha.Count;
 
         public IDisposable CurrentPresenter => pilha.Count == 0 ? null : pilha[^1].Presenter as IDisposable;
@@ -83,7 +80,6 @@ namespace Solribex.Presentation.View
         private async Task<TResult> Executar<TInput, TResult>(object presenter, PresentationModelBase<TInput, TResult> modelo, TInput input)
         {
             pilha.Add((presenter, modelo));
-            PilhaAlterada?.Invoke(this, EventArgs.Empty);
             try
             {
                 return await modelo.RunAsync(input).ConfigureAwait(true);
@@ -105,7 +101,6 @@ namespace Solribex.Presentation.View
             var indice = pilha.FindLastIndex(p => ReferenceEquals(p.Modelo, modelo));
             if (indice < 0) return false;
             pilha.RemoveAt(indice);
-            PilhaAlterada?.Invoke(this, EventArgs.Empty);
             return true;
         }
     }

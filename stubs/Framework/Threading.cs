@@ -11,9 +11,7 @@ namespace Solribex.Threading
 {
     public static class ContextSwitcher
     {
-        public static ContextoAwaiter SwitchTo(SynchronizationContext context) => new ContextoAwaiter(context);
-
-        public static ContextoAwaiter SwitchTo(this SynchronizationContext context, bool _ = false) => new ContextoAwaiter(context);
+        public static ContextoAwaiter SwitchTo(this SynchronizationContext context) => new ContextoAwaiter(context);
     }
 
     public readonly struct ContextoAwaiter : INotifyCompletion

@@ -59,6 +59,7 @@ namespace Solribex.Maquina.Simulacao
                 trabalhos.TryGetValue(m.IdentidadeTrabalho, out var trabalho) ? trabalho : AvisosTrabalho.TrabalhoNaoEncontrado);
             Responder<ObterRegistroDispositivo, object>(ObterRegistro);
             Responder<AlterarRegistroDispositivo, bool>(AlterarRegistro);
+            Responder<ObterRegistroControlando, object>(m => Copiar(RegistroControlando(m.IdentidadeDispositivo, m.IdentidadeTipoAplicacao)));
             Responder<IniciarControlador<AvisosPulverizacaoPonteH>, AvisosPulverizacaoPonteH>(IniciarControlador);
             Responder<ObterControlador, Result<Controlador, AvisosControlador>>(m =>
                 controladores.TryGetValue(m.IdentidadeControlando ?? IdentidadePulverizacao(m.Dispositivo), out var controlador) ? controlador : AvisosControlador.ControladorNaoIniciado);
@@ -104,10 +105,11 @@ namespace Solribex.Maquina.Simulacao
 
         public void AdicionarTrabalho(Trabalho trabalho) => trabalhos[trabalho.Identidade] = trabalho;
 
-        /// <summary>Stores a device record under its identity.</summary>
-        public void GuardarRegistro(object identidade, object registro) => registros[identidade] = registro;
+        /// <summary>Stores a copy of a device record under its identity.</summary>
+        public void GuardarRegistro(object identidade, object registro) => registros[identidade] = Copiar(registro);
 
-        public T Registro<T>(object identidade) where T : class => registros.TryGetValue(identidade, out var registro) ? registro as T : null;
+        /// <summary>A copy of the record stored under the identity.</summary>
+        public T Registro<T>(object identidade) where T : class => registros.TryGetValue(identidade, out var registro) ? Copiar(registro) as T : null;
 
         /// <summary>Stores a telemetry item of a job and tells the device's monitor of it.</summary>
         public Task RegistrarTelemetria(IdentidadeDispositivo dispositivo, IdentidadeTrabalhoPorAplicacao trabalho, Telemetria telemetria)
@@ -141,25 +143,32 @@ namespace Solribex.Maquina.Simulacao
                 return new PaginaResultado<T>(itens.Skip(m.Inicio).Take(m.Quantidade).ToArray());
             });
 
+        /// <summary>Records go in and out as copies, so that only a save changes what the machine holds.</summary>
+        private static object Copiar(object registro) => registro == null ? null : (object)((dynamic)registro).Clone();
+
         private object ObterRegistro(ObterRegistroDispositivo mensagem)
         {
-            if (registros.TryGetValue(mensagem.Chave, out var registro)) return registro;
-            if (mensagem.Inicial != null) registros[mensagem.Chave] = mensagem.Inicial;
+            if (registros.TryGetValue(mensagem.Chave, out var registro)) return Copiar(registro);
+            if (mensagem.Inicial != null) registros[mensagem.Chave] = Copiar(mensagem.Inicial);
             return mensagem.Inicial;
         }
 
         private bool AlterarRegistro(AlterarRegistroDispositivo mensagem)
         {
             if (!sensores.ContainsKey(mensagem.IdentidadeDispositivo)) return false;
-            registros[mensagem.Chave] = mensagem.Registro;
+            registros[mensagem.Chave] = Copiar(mensagem.Registro);
             _ = bus.Publish(mensagem.Evento);
             return true;
         }
 
+        /// <summary>The device's controlling record of an application type; null when it has none.</summary>
+        private IDispositivoControlando RegistroControlando(IdentidadeDispositivo dispositivo, IdentidadeTipoAplicacao tipoAplicacao)
+            => registros.Values.OfType<IDispositivoControlando>()
+                .FirstOrDefault(r => r.Identidade.IdentidadeDispositivo == dispositivo && r.Identidade.IdentidadeTipoControlador.IdentidadeTipoAplicacao == tipoAplicacao);
+
         /// <summary>The device's spraying controller: the one its controlling record describes.</summary>
         private IdentidadeDispositivoControlando IdentidadePulverizacao(IdentidadeDispositivo dispositivo)
-            => registros.Values.OfType<IDispositivoControlando>().Select(r => r.Identidade)
-                .FirstOrDefault(i => i.IdentidadeDispositivo == dispositivo && i.IdentidadeTipoControlador.IdentidadeTipoAplicacao == FabricaIdentidadeTipoAplicacao.Pulverizacao);
+            => RegistroControlando(dispositivo, FabricaIdentidadeTipoAplicacao.Pulverizacao)?.Identidade;
 
         private AvisosPulverizacaoPonteH IniciarControlador(IniciarControlador<AvisosPulverizacaoPonteH> mensagem)
         {

@@ -15,7 +15,6 @@ using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.Disposit
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.DispositivosControlando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposAplicacao;
-using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposControlador;
 using Solribex.Maquina.Controladores.Mensagens.ModuloBase.Controladores;
 using Solribex.Maquina.Controladores.Mensagens.ModuloBase.DispositivosTrabalhandoPorAplicacao;
 using Solribex.Maquina.Controladores.Mensagens.ModuloPulverizacao.ControlandoPulverizacaoPonteH;
@@ -25,7 +24,7 @@ using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosControlando.Dados;
 using Solribex.Maquina.Mensagens.ModuloControlador.TiposControlador.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
-using Solribex.Mathematics.Model.Dimensions.Length;
+using Solribex.Maquina.Mensagens.Registros;
 using Solribex.Mathematics.Model.Geographic;
 using Solribex.Presentation.View;
 
@@ -170,9 +169,8 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
             var dispositivo = sessaoDoDispositivo.Identidade.IdentidadeDispositivo;
             var trabalho = await Bus.Send(new ObterTrabalho(dispositivo, sessaoDoDispositivo.IdentidadeTrabalho)).ConfigureAwait(true);
             TrabalhoSelecionado = trabalho.TryGetValue(out var obtido, out _) ? obtido : null;
-            var registro = await RepositorioDispositivoControlandoPulverizacao.ObterOuInicializar(Bus, dispositivo, dispositivo,
-                IdentidadeTipoControladorPulverizacao.ControladorPulverizacaoPonteHSemFB, new[] { new Metre(1) }).ConfigureAwait(true);
-            dispositivoControlando = registro.TryGetValue(out var encontrado, out _) ? encontrado : null;
+            var registro = await Bus.Send(new ObterRegistroControlando(dispositivo, FabricaIdentidadeTipoAplicacao.Pulverizacao)).ConfigureAwait(true);
+            dispositivoControlando = registro as DispositivoControlando<ParametroTipoAplicacaoPulverizacao>;
             OnPropertyChanged(nameof(Parametros));
         }
 
@@ -230,14 +228,26 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
             : new IdentidadeDispositivoControlando(SessaoDoDispositivo.Identidade.IdentidadeDispositivo, TipoVeiculo);
     }
 
-    /// <summary>No vehicle: there is no controller to start or switch.</summary>
+    /// <summary>
+    /// No vehicle: there is no controller to start or switch. The platform's guidance-vehicle
+    /// model still takes in the session, so it follows the device's position readings.
+    /// </summary>
     public sealed class ModeloAplicacaoControladorVeiculoNenhum : ModeloAplicacaoControladorVeiculo
     {
-        public ModeloAplicacaoControladorVeiculoNenhum(Bus bus, MonitorDispositivos monitorDispositivos) : base(bus, monitorDispositivos)
+        private readonly ModeloAplicacaoControladorVeiculoGuia veiculoGuia;
+
+        public ModeloAplicacaoControladorVeiculoNenhum(Bus bus, MonitorDispositivos monitorDispositivos, ModeloAplicacaoControladorVeiculoGuia veiculoGuia) : base(bus, monitorDispositivos)
         {
+            this.veiculoGuia = veiculoGuia;
         }
 
         protected override bool TemControlador => false;
+
+        internal override async Task Carregar(SessaoDoDispositivo sessaoDoDispositivo)
+        {
+            await base.Carregar(sessaoDoDispositivo).ConfigureAwait(true);
+            await veiculoGuia.Carregar(sessaoDoDispositivo).ConfigureAwait(true);
+        }
     }
 
     public enum TipoDeLinhaGuia
@@ -265,17 +275,22 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
             ComandoTipoDeLinhaCurvaLivre = new SynchronizedCommand(() => TipoDeLinha = TipoDeLinhaGuia.CurvaLivre);
             ComandoMarcarPontoA = new SynchronizedCommand(() =>
             {
-                PontoA = Sensores.Posicao ?? new Position2D(0, 0);
+                if (Sensores.Posicao == null) return;
+                PontoA = Sensores.Posicao;
                 PontoACriado?.Invoke(PontoA.Value);
             });
             ComandoMarcarPontoB = new SynchronizedCommand(MarcarPontoB);
             ComandoApagarTiroReto = new SynchronizedCommand(() => PontoA = PontoB = null);
             ComandoAlinharTiroReto = new SynchronizedCommand(() => TiroRetoAngle = Sensores.Heading?.Value ?? TiroRetoAngle);
             ComandoGravarCurvaLivre = new SynchronizedCommand(() => LinhasAbGuardadas.Add($"Curva Livre {LinhasAbGuardadas.Count + 1}"));
-            ComandoMarcarBandera = new SynchronizedCommand(() => Bandeiras.Add(Sensores.Posicao ?? new Position2D(0, 0)));
+            ComandoMarcarBandera = new SynchronizedCommand(() =>
+            {
+                if (Sensores.Posicao != null) Bandeiras.Add(Sensores.Posicao.Value);
+            });
             ComandoAbrirBussolaTiroRecto = new SynchronizedCommand(() => { anguloAoAbrirBussola = TiroRetoAngle; BussolaAberta = true; });
             ComandoFecharBussolaTiroRecto = new SynchronizedCommand(confirmar =>
             {
+                if (!BussolaAberta) return;
                 if (!(confirmar is true)) TiroRetoAngle = anguloAoAbrirBussola;
                 BussolaAberta = false;
             });
@@ -331,11 +346,12 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.Modulo
         public ICommand ComandoFecharBussolaTiroRecto { get; }
         public ICommand ComandoPintarLinhaAbGuardadaSelecionada { get; }
 
-        /// <summary>Point B closes an AB line: it is saved, and a straight one sets the angle.</summary>
+        /// <summary>Point B closes an AB line: it is saved, and a straight one sets the angle. Without a reading, nothing is marked.</summary>
         private void MarcarPontoB()
         {
+            if (Sensores.Posicao == null) return;
             var a = PontoA;
-            PontoB = Sensores.Posicao ?? new Position2D(0, 0);
+            PontoB = Sensores.Posicao;
             PontoBCriado?.Invoke(PontoB.Value);
             if (a == null || (TipoDeLinha != TipoDeLinhaGuia.RetaAb && TipoDeLinha != TipoDeLinhaGuia.CurvaAb)) return;
             var reta = TipoDeLinha == TipoDeLinhaGuia.RetaAb;

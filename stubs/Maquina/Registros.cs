@@ -63,6 +63,19 @@ namespace Solribex.Maquina.Mensagens.Registros
         public object Evento { get; }
     }
 
+    /// <summary>Reads the device's controlling record of an application type; null when it has none.</summary>
+    public sealed class ObterRegistroControlando : IMensagem<object>
+    {
+        public ObterRegistroControlando(IdentidadeDispositivo identidadeDispositivo, IdentidadeTipoAplicacao identidadeTipoAplicacao)
+        {
+            IdentidadeDispositivo = identidadeDispositivo;
+            IdentidadeTipoAplicacao = identidadeTipoAplicacao;
+        }
+
+        public IdentidadeDispositivo IdentidadeDispositivo { get; }
+        public IdentidadeTipoAplicacao IdentidadeTipoAplicacao { get; }
+    }
+
     internal static class Repositorio
     {
         public static async Task<Result<T, TAviso>> Obter<T, TAviso>(Bus bus, IdentidadeDispositivo dispositivo, object chave, T inicial, TAviso naoEncontrado)

@@ -254,14 +254,6 @@ namespace Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.ApontamentosAlarme
     /// <summary>An alarm that the controller raised at a place.</summary>
     public sealed class ApontamentoAlarme
     {
-        public ApontamentoAlarme(Position2D posicao, string descricao)
-        {
-            Posicao = posicao;
-            Descricao = descricao;
-        }
-
-        public Position2D Posicao { get; }
-        public string Descricao { get; }
     }
 
     public sealed class ColecaoApontamentoAlarme : ColecaoCamada<ApontamentoAlarme>

@@ -42,7 +42,5 @@ namespace Solribex.Mathematics.Model.Dimensions.Angle
         public Degree(float value) => Value = value;
 
         public float Value { get; }
-
-        public override string ToString() => $"{Value}°";
     }
 }
