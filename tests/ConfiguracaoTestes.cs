@@ -185,13 +185,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             {
                 var seletor = h.Topo<ISeletorModeloApresentacaoSprayer>();
                 await Cenario.AteQue(() => h.Maquina.Controladores.Count == 2, "os dois controladores");
-                h.Maquina.GuardarRegistro(AplicativoVeiculo, new DispositivoAplicativo<ParametrosAplicativoVeiculo>(AplicativoVeiculo, new ConfiguracaoAplicativo(0),
-                    new ParametrosAplicativoVeiculo { Porta = "COM1", Baudrate = 9600, TipoAntena = TipoSensorPosicao.Gps3 }));
-                var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
-                await gps.Iniciado;
+                var (gps, execucao) = await AbrirGpsGuardadoEmCom1(h, seletor);
                 await Cenario.AteQue(() => gps.PortasSeriaisDetectadas.Count > 0, "as portas detectadas");
                 Assert.Equal(new[] { "ttyUSB7" }, gps.PortasSeriaisDetectadas);
-                Assert.Equal(("COM1", 9600u, TipoSensorPosicao.Gps3), (gps.ParametroNomeDaPortaSerial, gps.BaundrateSelecionado, gps.TipoAntenaSelecionado));
 
                 gps.ParametroNomeDaPortaSerial = "ttyUSB7";
                 gps.BaundrateSelecionado = 115200;
@@ -214,11 +210,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(TipoControladorSessao.PonteH, TipoVeiculoSessao.Nenhum, async h =>
             {
                 var seletor = h.Topo<ISeletorModeloApresentacaoSprayer>();
-                h.Maquina.GuardarRegistro(AplicativoVeiculo, new DispositivoAplicativo<ParametrosAplicativoVeiculo>(AplicativoVeiculo, new ConfiguracaoAplicativo(0),
-                    new ParametrosAplicativoVeiculo { Porta = "COM1", Baudrate = 9600, TipoAntena = TipoSensorPosicao.Gps3 }));
-                var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
-                await gps.Iniciado;
-                Assert.Equal(("COM1", 9600u, TipoSensorPosicao.Gps3), (gps.ParametroNomeDaPortaSerial, gps.BaundrateSelecionado, gps.TipoAntenaSelecionado));
+                var (gps, execucao) = await AbrirGpsGuardadoEmCom1(h, seletor);
                 gps.ParametroNomeDaPortaSerial = "ttyUSB7";
                 await gps.BtnConfirmar.Executar();
                 await execucao;
@@ -248,6 +240,17 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.Equal(("/dev/cu.usbserial-1410", (uint?)115200, (TipoSensorPosicao?)TipoSensorPosicao.Gps2), (guardado.Porta, guardado.Baudrate, guardado.TipoAntena));
                 Assert.Equal("Serial /dev/cu.usbserial-1410 115200 Gps2", h.Maquina.FonteSensorPosicao);
             }, ajustar: s => s.AddSingleton<SerialPortFactory>(new Portas()));
+        }
+
+        /// <summary>Stores COM1/9600/Gps3 as the device's GPS choice, opens the PonteH hub's GPS screen and checks that it shows that choice.</summary>
+        private static async Task<(ConfiguracaoGpsSprayerViewModel, Task)> AbrirGpsGuardadoEmCom1(Hospedeiro h, ISeletorModeloApresentacaoSprayer seletor)
+        {
+            h.Maquina.GuardarRegistro(AplicativoVeiculo, new DispositivoAplicativo<ParametrosAplicativoVeiculo>(AplicativoVeiculo, new ConfiguracaoAplicativo(0),
+                new ParametrosAplicativoVeiculo { Porta = "COM1", Baudrate = 9600, TipoAntena = TipoSensorPosicao.Gps3 }));
+            var (gps, execucao) = await Cenario.Abrir<ConfiguracaoGpsSprayerViewModel>(h, ((ConteudoCentralConfiguracaoPonteHViewModel)seletor.ConteudoAtual).ComandoConfigurarGpsSprayer);
+            await gps.Iniciado;
+            Assert.Equal(("COM1", 9600u, TipoSensorPosicao.Gps3), (gps.ParametroNomeDaPortaSerial, gps.BaundrateSelecionado, gps.TipoAntenaSelecionado));
+            return (gps, execucao);
         }
 
         private sealed class Portas : SerialPortFactory
