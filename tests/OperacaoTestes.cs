@@ -209,21 +209,25 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 await Cenario.AteQue(() => h.Topo<InformacaoDoSistemaViewModel>() != null, "a informacao do sistema");
                 var sistema = h.Topo<InformacaoDoSistemaViewModel>();
                 Assert.Same(hub.SprayerViewModel, sistema.SprayerViewModel);
+                Assert.False(sistema.ExibirCarregamento);
                 Assert.Equal(2000, sistema.SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros);
                 await sistema.BtnConfirmar.Executar();
                 await run;
                 Assert.IsType<SeletorPulverizacaoTransistorVeiculoGuia>(h.Navegacao.ModeloAtual);
             });
 
-            // Without a guidance vehicle the screen still follows the device's position.
+            // Without a guidance vehicle the screen still follows the device's position, and stops
+            // when it is left through the hardware back button.
             Cenario.Executar(TipoControladorSessao.IsoBus, TipoVeiculoSessao.Nenhum, async h =>
             {
                 var hub = (ConteudoCentralConfiguracaoIsoBusViewModel)h.Topo<SeletorPulverizacaoIsoBus>().ConteudoAtual;
                 var (gps, run) = await Cenario.Abrir<InformacaoDoGpsViewModel>(h, hub.ComandoBtnInformacaoDoGps);
                 await h.Maquina.LerSensorPosicao(Hospedeiro.Dispositivo, new Position2D(3, 0), 5, 0, 9, 3);
                 Assert.Equal(new[] { 3.0 }, gps.PositionsToDrawList.Select(x => x.Latitude));
-                await gps.BtnVoltar.Executar();
+                await gps.VoltarComBackButtonPressAsync(Void.Value);
                 await run;
+                await h.Maquina.LerSensorPosicao(Hospedeiro.Dispositivo, new Position2D(4, 0), 5, 0, 9, 3);
+                Assert.Equal(new[] { 3.0 }, gps.PositionsToDrawList.Select(x => x.Latitude));
             });
         }
 

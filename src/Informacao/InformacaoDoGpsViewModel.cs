@@ -86,19 +86,24 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao {
 
         /// <summary>
         /// Clears old positions before subscribing, so a new session never mixes with data from the
-        /// previous one. Calling this twice without going back subscribes the handler twice.
+        /// previous one. Calling this twice without going back still subscribes the handler once.
         /// </summary>
         public void PopulateTargetData() {
             bufferPosicoes.Clear();
             if (SeletorPulverizacaoTransistorVeiculoGuia != null) {
-                // This subscription is removed only in TaskBtnVoltar; leaving the screen any other
-                // way keeps the handler attached.
+                // This subscription is removed in TaskBtnVoltar and whenever the run finishes, so
+                // leaving the screen any other way detaches the handler too.
+                SeletorPulverizacaoTransistorVeiculoGuia.MonitorDispositivos.MonitorDispositivosTrabalhando.Selecionado.PropertyChanged -= OnStatusVehicleSelectedChanged;
                 SeletorPulverizacaoTransistorVeiculoGuia.MonitorDispositivos.MonitorDispositivosTrabalhando.Selecionado.PropertyChanged += OnStatusVehicleSelectedChanged;
             }
             getPositionData = true;
         }
 
         protected override Task OnRunFinishing() {
+            if (SeletorPulverizacaoTransistorVeiculoGuia != null) {
+                SeletorPulverizacaoTransistorVeiculoGuia.MonitorDispositivos.MonitorDispositivosTrabalhando.Selecionado.PropertyChanged -= OnStatusVehicleSelectedChanged;
+            }
+            getPositionData = false;
             return Task.CompletedTask;
         }
 

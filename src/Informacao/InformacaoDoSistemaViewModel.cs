@@ -29,6 +29,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao {
         public SprayerViewModel SprayerViewModel { get; }
 
         protected override Task OnRunStarting(Void input) {
+            // Nothing is loaded here, so the base's loading indicator is cleared at once.
+            ExibirCarregamento = false;
             return Task.CompletedTask;
         }
 

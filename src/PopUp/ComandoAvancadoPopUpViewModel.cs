@@ -45,7 +45,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             comandoBtnControle = new SynchronizedCommand(TaskBtnControle, SynchronizationBehavior.WaitPrevious);
             comandoBtnValvula = new SynchronizedCommand(TaskBtnValvula, SynchronizationBehavior.WaitPrevious);
             comandoBtnEndereco = new SynchronizedCommand(TaskBtnEndereco, SynchronizationBehavior.WaitPrevious);
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.WaitPrevious);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar, SynchronizationBehavior.WaitPrevious);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.WaitPrevious);
         }
 

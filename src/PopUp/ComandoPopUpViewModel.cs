@@ -74,7 +74,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
       comandoBtnPulsosDoFluxometro = new SynchronizedCommand(() => TaskBtnPulsosDoFluxometro());
       comandoBtnAcionamentoManual = new SynchronizedCommand(() => TaskBtnAcionamentoManual());
 
-      comandoBtnVoltar = new SynchronizedCommand(() => TaskBtnVoltar());
+      comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
       comandoBtnConfirmar = new SynchronizedCommand(() => TaskBtnConfirmar());
     }
 

@@ -35,7 +35,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
 
       comandoBtnConfigurarTanque = new SynchronizedCommand(() => TaskBtnConfigurarTanque());
 
-      comandoBtnVoltar = new SynchronizedCommand(() => TaskBtnVoltar());
+      comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
       comandoBtnConfirmar = new SynchronizedCommand(() => TaskBtnConfirmar());
     }
 

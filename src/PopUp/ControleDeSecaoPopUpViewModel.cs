@@ -41,7 +41,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
       this.fabricaInerciaDoCorteDasSecoesViewModel = fabricaInerciaDoCorteDasSecoesViewModel;
       this.fabricaEnderecoDaEletronicaViewModel = fabricaEnderecoDaEletronicaViewModel;
 
-      comandoBtnVoltar = new SynchronizedCommand(() => TaskBtnVoltar());
+      comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
       comandoBtnConfirmar = new SynchronizedCommand(() => TaskBtnConfirmar());
       comandoBtnInerciaDoCorteDeSecao = new SynchronizedCommand(() => TaskBtnInerciaDoCorteDeSecao());
       comandoBtnEndereco = new SynchronizedCommand(() => TaskBtnEndereco());

@@ -40,7 +40,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             this.fabricaInerciaDoCorteDeSecaoAtuador = fabricaInerciaDoCorteDeSecaoAtuador;
             this.fabricaConfiguracaoDeEnderecoAtuador = fabricaConfiguracaoDeEnderecoAtuador;
 
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
             comandoInerciaDoCorteDeSecaoAtuador = new SynchronizedCommand(TaskInerciaDoCorteDeSecaoAtuador);
             comandoConfiguracaoDeEnderecoAtuador = new SynchronizedCommand(TaskConfiguracaoDeEnderecoAtuador);
@@ -92,7 +92,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
 
         /// <summary>
         /// async void: an exception here escapes to the synchronization context instead of the
-        /// caller, and the command sees completion at the first await.
+        /// caller. The back command runs TaskVoltar itself, so it awaits the pop and finish.
         /// </summary>
         public override async void TaskBtnVoltar() => await TaskVoltar().WithSync();
 

@@ -39,7 +39,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             this.fabricaConfiguracaoDeEnderecoDoComando = fabricaConfiguracaoDeEnderecoDoComando;
             this.fabricaPulsosFluxometroDoComando = fabricaPulsosFluxometroDoComando;
 
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
             comandoConfiguracaoAvancadaDeControle = new SynchronizedCommand(TaskConfiguracaoAvancadaDeControle);
             comandoConfiguracaoDeEnderecoDoComando = new SynchronizedCommand(TaskConfiguracaoDeEnderecoDoComando);
@@ -116,8 +116,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         }
 
         /// <summary>
-        /// async void handler: faults are not observable by SynchronizedCommand and are raised on
-        /// the synchronization context.
+        /// async void handler: faults are raised on the synchronization context. The back command
+        /// runs TaskVoltar itself, so it awaits the pop and finish.
         /// </summary>
         public override async void TaskBtnVoltar() => await TaskVoltar().WithSync();
 

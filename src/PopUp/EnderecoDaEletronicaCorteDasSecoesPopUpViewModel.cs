@@ -28,7 +28,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
 
             this.fabricaInerciaDoCorteDasSecoes = fabricaInerciaDoCorteDasSecoes;
 
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
             comandoInerciaDoCorteDasSecoes = new SynchronizedCommand(TaskInerciaDoCorteDasSecoes);
 
@@ -61,8 +61,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         }
 
         /// <summary>
-        /// async void keeps the override's signature; exceptions bypass the command and surface on
-        /// the synchronization context.
+        /// async void keeps the override's signature; exceptions surface on the synchronization
+        /// context. The back command runs TaskVoltar itself, so it awaits the pop and finish.
         /// </summary>
         public override async void TaskBtnVoltar() => await TaskVoltar().WithSync();
 

@@ -40,7 +40,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             this.fabricaConfiguracaoSensorPressao = fabricaConfiguracaoSensorPressao;
             this.fabricaAvisoZerarSensorPressaoPopUp = fabricaAvisoZerarSensorPressaoPopUp;
 
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
             comandoConfiguracaoEnderecoSensorDePressao = new SynchronizedCommand(TaskConfiguracaoEnderecoSensorDePressao);
             comandoConfiguracaoSensorPressao = new SynchronizedCommand(TaskConfiguracaoSensorPressao);
@@ -114,7 +114,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         }
 
         /// <summary>
-        /// async void handler; failures in TaskVoltar are not seen by SynchronizedCommand.
+        /// async void handler; its caller does not see failures in TaskVoltar. The back command
+        /// runs TaskVoltar itself, so it awaits the pop and finish.
         /// </summary>
         public override async void TaskBtnVoltar() => await TaskVoltar().WithSync();
 

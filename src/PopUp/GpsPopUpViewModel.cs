@@ -36,7 +36,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             comandoBtnInformacaoDoGps =
                 new SynchronizedCommand(TaskBtnInformacaoDoGps);
             comandoBtnVoltar =
-                new SynchronizedCommand(TaskBtnVoltar);
+                new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar =
                 new SynchronizedCommand(TaskBtnConfirmar);
         }

@@ -33,7 +33,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         {
             this.fabricaEncherTanqueViewModel = fabricaEncherTanqueViewModel;
             comandoBtnEncherTanque = new SynchronizedCommand(TaskBtnEncherTanque);
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
         }
 

@@ -24,10 +24,10 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             NavigationController navigationController)
             : base(bus, messageDialog, navigationController)
         {
-            // Bound to the async void TaskBtnVoltar, so the command sees completion before the
-            // back navigation finishes.
+            // Bound to the Task-returning TaskVoltar, so the command itself awaits the pop and
+            // finish.
             comandoBtnVoltar =
-                new SynchronizedCommand(TaskBtnVoltar);
+                new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar =
                 new SynchronizedCommand(TaskBtnConfirmar);
         }

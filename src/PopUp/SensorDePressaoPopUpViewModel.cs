@@ -52,7 +52,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         {
             this.fabricaConfiguracaoSensorPressaoViewModel = fabricaConfiguracaoSensorPressaoViewModel;
             this.fabricaAvisoSensorDePressaoPopUpViewModel = fabricaAvisoSensorDePressaoPopUpViewModel;
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar);
             comandoBtnConfigurarSensorDePressao = new SynchronizedCommand(TaskBtnConfigurarSensorDePressao);
             comandoBtnAvisoZerarSensorDePressao = new SynchronizedCommand(TaskBtnAvisoZerarSensorDePressao);

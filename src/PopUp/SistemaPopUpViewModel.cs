@@ -49,7 +49,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
             this.fabricaConfigurarVelocidadeSimulacaoStartViewModel = fabricaConfigurarVelocidadeSimulacaoStartViewModel;
             this.fabricaInformacaoDoSistemaViewModel = fabricaInformacaoDoSistemaViewModel;
 
-            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskBtnVoltar);
+            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskVoltar);
             this.comandoBtnConfirmar = new SynchronizedCommand(this.TaskBtnConfirmar);
             this.comandoBtnConfiguracaoDeInstalacao = new SynchronizedCommand(this.TaskBtnConfiguracaoDeInstalacao);
             this.comandoBtnVelocidadeDeSimulacao = new SynchronizedCommand(this.TaskBtnVelocidadeDeSimulacao);

@@ -143,7 +143,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
 
                     // Fire-and-forget. An async lambda passed to new Task runs as async void, so t
                     // completes at its first await and nothing here waits for it or sees its
-                    // exceptions. The button returns at once.
+                    // exceptions. The button returns at once. t starts on the screen's context, so
+                    // the check after the delay runs there, between presses.
                     var t = new Task(async () =>
                     {
                         // After 3 seconds the test moves on, but only if it is still stabilising.
@@ -155,7 +156,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
                             this.Estado = EstadosDoTesteDeCalibracao.ColetaLiberada;
                         }
                     });
-                    t.Start();
+                    t.Start(TaskScheduler.FromCurrentSynchronizationContext());
                 }
             }
             else if (this.estado == EstadosDoTesteDeCalibracao.Estabilizando)

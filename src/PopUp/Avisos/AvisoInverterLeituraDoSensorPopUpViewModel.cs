@@ -17,7 +17,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp.Avisos
             NavigationController navigationController)
             : base(bus, messageDialog, navigationController)
         {
-            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
+            comandoBtnVoltar = new SynchronizedCommand(TaskVoltar);
             this.comandoBtnConfirmar = new SynchronizedCommand(this.TaskBtnConfirmar);
         }
 

@@ -17,7 +17,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp.Avisos
         public AvisoTesteDeCalibracaoComandoPopUpViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController)
             : base(bus, messageDialog, navigationController)
         {
-            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskBtnVoltar);
+            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskVoltar);
             this.comandoBtnConfirmar = new SynchronizedCommand(this.TaskBtnConfirmar);
             this.comandoAvisoVolumeColetadoNaoInformadoPopUp = new SynchronizedCommand(this.TaskAvisoVolumeColetadoNaoInformadoPopUp);
         }

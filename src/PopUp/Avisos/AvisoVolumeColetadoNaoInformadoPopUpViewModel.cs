@@ -18,7 +18,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp.Avisos
         public AvisoVolumeColetadoNaoInformadoPopUpViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController)
             : base(bus, messageDialog, navigationController)
         {
-            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskBtnVoltar);
+            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskVoltar);
             this.comandoBtnConfirmar = new SynchronizedCommand(this.TaskBtnConfirmar);
             this.comandoCalcularPulsosFluxometroComando = new SynchronizedCommand(this.TaskCalcularPulsosFluxometroComando);
         }

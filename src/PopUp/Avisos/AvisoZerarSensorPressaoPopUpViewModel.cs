@@ -17,7 +17,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp.Avisos
             NavigationController navigationController)
             : base(bus, messageDialog, navigationController)
         {
-            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskBtnVoltar);
+            this.comandoBtnVoltar = new SynchronizedCommand(this.TaskVoltar);
             this.comandoBtnConfirmar = new SynchronizedCommand(this.TaskBtnConfirmar);
         }
 
