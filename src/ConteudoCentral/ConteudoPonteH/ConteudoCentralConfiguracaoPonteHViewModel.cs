@@ -203,6 +203,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             ((System.IDisposable)this.configuracaoDeEnderecoDoComandoViewModel)?.Dispose();
             ((System.IDisposable)this.configurarTanqueViewModel)?.Dispose();
             ((System.IDisposable)this.informacaoDoGpsViewModel)?.Dispose();
+            ((System.IDisposable)this.configurarGpsSprayer)?.Dispose();
             ((System.IDisposable)this.configuracaoDeInstalacaoViewModel)?.Dispose();
             ((System.IDisposable)this.configurarVelocidadeSimulacaoStartViewModel)?.Dispose();
             ((System.IDisposable)this.informacaoDoSistemaViewModel)?.Dispose();

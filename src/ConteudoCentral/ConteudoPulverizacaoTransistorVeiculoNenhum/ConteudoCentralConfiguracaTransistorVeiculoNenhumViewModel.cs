@@ -186,6 +186,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             ((IDisposable)this.configuracaoDeEnderecoDoComandoViewModel)?.Dispose();
             ((IDisposable)this.configurarTanqueViewModel)?.Dispose();
             ((IDisposable)this.informacaoDoGpsViewModel)?.Dispose();
+            ((IDisposable)this.configurarGpsSprayer)?.Dispose();
             ((IDisposable)this.configuracaoDeInstalacaoViewModel)?.Dispose();
             ((IDisposable)this.configurarVelocidadeSimulacaoStartViewModel)?.Dispose();
             ((IDisposable)this.informacaoDoSistemaViewModel)?.Dispose();
