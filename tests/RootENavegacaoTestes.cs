@@ -16,25 +16,32 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Works;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Exemplo;
 using Solribex.Framework.Aplicacao.Messaging;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.Aplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloBase.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.Aplicativos;
+using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.ConfiguracaoAplicativos;
 using Solribex.Maquina.Cadastro.DominioCapacidade.Mensagens.ModuloSprayer.DispositivosAplicativo;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.DispositivosControlando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloBase.TiposAplicacao;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.DispositivosControlando;
 using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposAplicacao;
+using Solribex.Maquina.Cadastro.DominioControlador.Mensagens.ModuloPulverizacao.TiposControlador;
 using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasContinua;
 using Solribex.Maquina.Cadastro.DominioOperacao.Mensagens.TelemetriasPontual;
 using Solribex.Maquina.Controladores.Mensagens.ModuloBase.Controladores;
 using Solribex.Maquina.Controladores.ModeloApresentacao.Controladores.ModuloVeiculo;
 using Solribex.Maquina.Embarcado.Componentes.Mensagens.ModuloSimulado.ModuloBasico;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.Dispositivos.Dados;
+using Solribex.Maquina.Mensagens.ModuloCapacidade.DispositivosAplicativo.Dados;
+using Solribex.Maquina.Mensagens.ModuloCapacidade.Trabalhos.Dados;
 using Solribex.Maquina.Mensagens.ModuloCapacidade.TrabalhosPorAplicacao.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.DispositivosControlando.Dados;
+using Solribex.Maquina.Mensagens.ModuloControlador.TiposControlador.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasContinua.Dados;
 using Solribex.Maquina.Mensagens.ModuloOperacao.TelemetriasPontual.Dados;
-using Solribex.Mathematics.Model.Geographic;
 using Solribex.Mathematics.Model.GeoMapping;
+using Solribex.Mathematics.Model.Geographic;
 using Solribex.Presentation.View;
 using Solribex.Presentation.View.UseCase;
 using Xunit;
@@ -176,6 +183,54 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 var aplicativo = sprayer.DispositivoAplicativo;
                 await RepositorioDispositivoAplicativoSprayer.Alterar(bus, Hospedeiro.Dispositivo, h.Maquina.Registro<DispositivoAplicativo<ParametrosAplicativoSprayer>>(aplicativo.Identidade));
                 await Cenario.AteQue(() => sprayer.DispositivoAplicativo != aplicativo, "a recarga do aplicativo");
+            });
+        }
+
+        [Fact]
+        public void SprayerSemTrabalhoOuSemRegistroCriaOControlandoOuAvisaESegue()
+        {
+            var aplicativo = new IdentidadeDispositivoAplicativo(Hospedeiro.Dispositivo, FabricaIdentidadeAplicativo.Sprayer);
+            var controlando = new IdentidadeDispositivoControlando(Hospedeiro.Dispositivo,
+                new IdentidadeTipoControlador(FabricaIdentidadeTipoAplicacao.Pulverizacao, (byte)IdentidadeTipoControladorPulverizacao.ControladorPulverizacaoPonteHSemFB));
+            void Abrir(Action<Hospedeiro> preparar, Action<Hospedeiro, SprayerViewModel> verificar) =>
+                Cenario.Executar(TipoControladorSessao.IsoBus, TipoVeiculoSessao.Nenhum, async h =>
+                {
+                    preparar(h);
+                    var (root, _) = await AbrirRoot(h);
+                    verificar(h, root.SprayerViewModel);
+                }, iniciar: false);
+
+            // A session whose job the machine does not have: no field outline, the records still load.
+            Abrir(h => h.Maquina.AbrirSessao(new SessaoDoDispositivo(Hospedeiro.Dispositivo, new IdentidadeTrabalho(99), TipoControladorSessao.IsoBus, TipoVeiculoSessao.Nenhum)),
+                (h, sprayer) =>
+                {
+                    Assert.Null(sprayer.TrabalhoSelecionado);
+                    Assert.Empty(((PolygonShape)Assert.Single(sprayer.ContornoDoTalhao.Shapes)).Polygons);
+                    Assert.Equal(2000f, sprayer.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros);
+                });
+
+            // A configuration whose controller type has no stored record yet: it is created with one 1 m section.
+            Abrir(h => h.Maquina.GuardarRegistro(aplicativo, new DispositivoAplicativo<ParametrosAplicativoSprayer>(aplicativo,
+                    new ConfiguracaoAplicativo((byte)IdentidadeConfiguracaoAplicativoSprayer.ConfiguracaoSprayerPadraoComTelemetriaContinuaSemSecoes), new ParametrosAplicativoSprayer())),
+                (h, sprayer) =>
+                {
+                    Assert.Equal((byte)IdentidadeTipoControladorPulverizacao.ControladorPulverizacaoPonteHSemFBSemSecoesComTA, sprayer.DispositivoControlando.Identidade.IdentidadeTipoControlador.Valor);
+                    Assert.Equal(1.0, (double)sprayer.LarguraDeAplicacao.Value);
+                    Assert.Empty(h.Dialogos.Exibidos);
+                });
+
+            // Records the machine lost and cannot create: the error is shown and the rest goes on.
+            Abrir(h => h.Maquina.GuardarRegistro(controlando, null), (h, sprayer) =>
+            {
+                Assert.Equal("Erro ao obter dispositivo controlando: ItemNaoEncontrado", Assert.Single(h.Dialogos.Exibidos).Titulo);
+                Assert.Null(sprayer.DispositivoControlando);
+                Assert.NotNull(sprayer.DispositivoAplicando);
+            });
+            Abrir(h => h.Maquina.GuardarRegistro(aplicativo, null), (h, sprayer) =>
+            {
+                Assert.StartsWith("Erro ao obter dispositivo", Assert.Single(h.Dialogos.Exibidos).Titulo);
+                Assert.Null(sprayer.DispositivoControlando);
+                Assert.NotNull(sprayer.DispositivoAplicando);
             });
         }
 

@@ -90,6 +90,10 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 Assert.DoesNotContain(pulverizacao.Identidade, h.Maquina.Controladores.Keys);
                 Assert.Empty(h.Navegacao.Modelos);
                 Assert.Empty(h.Dialogos.Exibidos);
+
+                // Opened again while the vehicle controller still runs, it restarts both.
+                await h.Iniciar();
+                await Cenario.AteQue(() => h.Maquina.Controladores.Count == 2 && s.ModeloAplicacaoControladorVeiculoGuia.Controlador != null, "os dois controladores reiniciados");
             });
         }
 

@@ -37,6 +37,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly ConteudoCentralNavegacaoPonteHGuiaViewModel navegacao;
         private readonly ConteudoCentralOperacaoPonteHViewModel operacao;
         private readonly MessageDialog messageDialog;
+        private readonly ImmutableDisposableContainer disposageContainer;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta;
@@ -102,8 +103,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             this.TaskExibirConfiguracao();
 
             // Subscribes to ControladorFinalizado so that a restart requested by
-            // ReiniciarControlador can be finished.
-            var disposageContainer = new ImmutableDisposableContainer();
+            // ReiniciarControlador can be finished. The subscription lasts until Dispose.
+            disposageContainer = new ImmutableDisposableContainer();
             disposageContainer.Add(bus.RegisterEventHandler<ControladorFinalizado>(EventoDispositivoControladorFinalizado));
         }
 
@@ -286,10 +287,10 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         /// </summary>
         public async Task<bool> InicializarSetupPortaSerialGeo(SessaoDoDispositivo sessaoDoDispositivo)
         {
-            if (SessaoDoDispositivo == null)
+            if (sessaoDoDispositivo == null)
                 return false;
 
-            Result<DispositivoAplicativo<ParametrosAplicativoPlantioMuda>, AvisosDispositivoAplicativo> consultaDispAplicativo = await RepositorioDispositivoAplicativoPlantioDeMudas.ObterOuInicializar(Bus, SessaoDoDispositivo.Identidade.IdentidadeDispositivo, SessaoDoDispositivo.Identidade.IdentidadeDispositivo);
+            Result<DispositivoAplicativo<ParametrosAplicativoPlantioMuda>, AvisosDispositivoAplicativo> consultaDispAplicativo = await RepositorioDispositivoAplicativoPlantioDeMudas.ObterOuInicializar(Bus, sessaoDoDispositivo.Identidade.IdentidadeDispositivo, sessaoDoDispositivo.Identidade.IdentidadeDispositivo);
             AvisosComponenteSimulado avisosComponenteSimulado;
             // When the parameters cannot be read or initialised, the same defaults are sent for
             // all three values instead of aborting the switch.
@@ -539,24 +540,35 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
 
         /// <summary>
         /// Runs for every ControladorFinalizado event. It only acts when ReiniciarControlador set
-        /// the restart flag, so an ordinary shutdown does not start the controllers again.
+        /// the restart flag, so an ordinary shutdown does not start the controllers again. Both
+        /// controllers are started again, as on ReiniciarControlador's direct path.
         /// </summary>
         private async Task EventoDispositivoControladorFinalizado(ControladorFinalizado notification, CancellationToken cancellationtoken)
         {
             if (!reiniciarDispositivoTrabalhando)
                 return;
 
-            // Polls every 200 ms until the spray bridge controller reference is cleared, so
-            // ComandoInicializar never runs while the old controller is still attached. The token
-            // passed by the bus cancels the wait.
-            while (ModeloAplicacaoControladorPulverizacaoPonteH.Controlador != null)
+            // Polls every 200 ms until the spray bridge and vehicle controller references are
+            // cleared, so ComandoInicializar never runs while an old controller is still attached.
+            // The token passed by the bus cancels the wait.
+            while (ModeloAplicacaoControladorPulverizacaoPonteH.Controlador != null || ModeloAplicacaoControladorVeiculoGuia.Controlador != null)
             {
                 await Task.Delay(200, cancellationtoken).WithSync();
             }
             // The flag is cleared before initialising again, so a second finished event from the
             // same restart does not trigger another initialisation.
             reiniciarDispositivoTrabalhando = false;
-            ModeloAplicacaoControladorPulverizacaoPonteH.ComandoInicializar.Execute(null);
+            ComandoInicializar.Execute(null);
+        }
+
+        /// <summary>
+        /// Releases the finish-notice subscription when the selector is destroyed. It is kept
+        /// while the screen is closed, because every later opening may restart the controllers.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            disposageContainer.Dispose();
+            base.Dispose(disposing);
         }
 
         /// <summary>

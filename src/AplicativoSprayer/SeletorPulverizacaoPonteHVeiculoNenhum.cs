@@ -51,6 +51,11 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly MessageDialog messageDialog;
 
         /// <summary>
+        ///     The finish-notice subscription, kept until Dispose.
+        /// </summary>
+        private readonly ImmutableDisposableContainer container;
+
+        /// <summary>
         ///     The fabrica aviso sistema presenter.
         /// </summary>
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
@@ -192,8 +197,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             TaskExibirConfiguracao();
 
             // This subscription is what lets ReiniciarControlador finish a restart. Without it, a
-            // restart would finalize the controllers and never start the sprayer again.
-            var container = new ImmutableDisposableContainer();
+            // restart would finalize the controllers and never start the sprayer again. It is
+            // kept while the screen is closed, for later openings, and released at Dispose.
+            container = new ImmutableDisposableContainer();
             container.Add(bus.RegisterEventHandler<ControladorFinalizado>(this.EventoDispositivoControladorFinalizado));
         }
 
@@ -1043,6 +1049,18 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             // Only the sprayer controller is reinitialized here. ReiniciarControlador's direct
             // path goes through ComandoInicializar instead.
             this.ModeloAplicacaoControladorPulverizacaoPonteH.ComandoInicializar.Execute(null);
+        }
+
+        /// <summary>
+        ///     Releases the finish-notice subscription when the selector is destroyed.
+        /// </summary>
+        /// <param name="disposing">
+        ///     The disposing.
+        /// </param>
+        protected override void Dispose(bool disposing)
+        {
+            this.container.Dispose();
+            base.Dispose(disposing);
         }
 
         #endregion

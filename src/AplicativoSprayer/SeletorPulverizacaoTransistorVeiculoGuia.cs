@@ -37,6 +37,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly ConteudoCentralOperacaoTransistorViewModel     operacao;
         private readonly ConteudoCentralRelatorioTransistorViewModel    relatorio;
         private readonly MessageDialog messageDialog;
+        private readonly ImmutableDisposableContainer disposables;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta;
@@ -125,9 +126,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             veiculo.PontoACriado += EventPontoACriado;
             veiculo.PontoBCriado += EventPontoBCriado;
 
-            var disposables = new ImmutableDisposableContainer();
+            disposables = new ImmutableDisposableContainer();
             // Subscribes to controller finish notices. These drive the restart that
-            // ReiniciarControlador requests.
+            // ReiniciarControlador requests. The subscription lasts until Dispose.
             disposables.Add(bus.RegisterEventHandler<ControladorFinalizado>(new TransientEventMessageHandler<ControladorFinalizado>(EventoDispositivoControladorFinalizado)));
         }
 
@@ -544,7 +545,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
 
         /// <summary>
         /// If neither controller exists, they start straight away. Otherwise they are finalized
-        /// first, and EventoDispositivoControladorFinalizado starts the new one after the finish
+        /// first, and EventoDispositivoControladorFinalizado starts them again after the finish
         /// notice arrives. Initializing without finalizing would act on controllers that are still
         /// running.
         /// </summary>
@@ -578,24 +579,35 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
 
         /// <summary>
         /// Runs for every ControladorFinalizado on the bus, but acts only when ReiniciarControlador
-        /// asked for a restart. The flag is cleared only after the pulverization controller is
-        /// gone, so an unrelated finish notice before that leaves the pending restart in place.
+        /// asked for a restart. The flag is cleared only after both controllers are gone, so an
+        /// unrelated finish notice before that leaves the pending restart in place.
         /// </summary>
         private async Task EventoDispositivoControladorFinalizado(ControladorFinalizado notification, CancellationToken cancellationtoken)
         {
             if (!reiniciarDispositivoTrabalhando)
                 return;
 
-            // Polls every 200 ms until the pulverization controller reference is cleared. Starting
-            // a new one while the old one still exists would leave two live at once. Cancelling
-            // the token ends the wait with an exception, and then no restart happens.
-            while (ModeloAplicacaoControladorPulverizacao.Controlador != null)
+            // Polls every 200 ms until the pulverization and vehicle controller references are
+            // cleared. Starting a new one while the old one still exists would leave two live at
+            // once. Cancelling the token ends the wait with an exception, and then no restart
+            // happens.
+            while (ModeloAplicacaoControladorPulverizacao.Controlador != null || ModeloAplicacaoControladorVeiculoGuia.Controlador != null)
                 await Task.Delay(200, cancellationtoken).WithSync();
 
             // Cleared before ComandoInicializar so that the next finish notice does not start yet
-            // another controller.
+            // another controller. Both controllers are started again, as on the direct path.
             reiniciarDispositivoTrabalhando = false;
-            ModeloAplicacaoControladorPulverizacao.ComandoInicializar.Execute(null);
+            ComandoInicializar.Execute(null);
+        }
+
+        /// <summary>
+        /// Releases the finish-notice subscription when the selector is destroyed. It is kept
+        /// while the screen is closed, because every later opening may restart the controllers.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            disposables.Dispose();
+            base.Dispose(disposing);
         }
 
 

@@ -317,17 +317,18 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer
             // Carregar Contorno Do Talhão
             ContornoDoTalhao = new ShapeMap(ShapeType.Polygon);
             // The boundary map holds one polygon shape whose outline is the job's contour
-            // converted to degrees.
+            // converted to degrees; without a job the shape stays empty.
             Shape shapeContornoDoTalhao = ContornoDoTalhao.NewShape();
             ContornoDoTalhao.Shapes.Add(shapeContornoDoTalhao);
-            ((PolygonShape)shapeContornoDoTalhao).Polygons.Add(TrabalhoSelecionado.Contorno.ToDegreePolygon());
+            if (TrabalhoSelecionado != null)
+                ((PolygonShape)shapeContornoDoTalhao).Polygons.Add(TrabalhoSelecionado.Contorno.ToDegreePolygon());
 
             //Carregar Dispositivo Aplicativo Sprayer
-            await CarregarDispositivoAplicativo().WithSync();
+            var aplicativoCarregado = await CarregarDispositivoAplicativo().WithSync();
             // Carregar Dispositivo Aplicando Pulverizacao
             await CarregarDispositivoAplicando().WithSync();
-            // Carregar Dispositivo Controlando Pulverizacao
-            await CarregarDispositivoControlando().WithSync();
+            // Carregar Dispositivo Controlando Pulverizacao, which needs the application device
+            if (aplicativoCarregado) await CarregarDispositivoControlando().WithSync();
 
             // Registrar eventos
             if (eventosAssinados != null) eventosAssinados.Dispose();
@@ -374,12 +375,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer
         {
             if (!disposed)
             {
-                // Turns the simulated position sensor off before the event subscriptions are
-                // released. Both happen only once, guarded by disposed.
-                AlterarSensorPosicaoPrecisoFligthGear comandoAlterarSensorLocalizacaoPreciso = new AlterarSensorPosicaoPrecisoFligthGear(sessaoDoDispositivo.Identidade.IdentidadeDispositivo, false, "127.0.0.1", true);
-                var avisosComponenteSimulado = await Bus.Send(comandoAlterarSensorLocalizacaoPreciso).WithSync();
-                eventosAssinados?.Dispose();
+                // Set first, so a second call during the await below does nothing.
                 disposed = true;
+                // Turns the simulated position sensor off, if a session turned it on, before the
+                // event subscriptions are released. Both happen only once, guarded by disposed.
+                if (sessaoDoDispositivo != null)
+                {
+                    AlterarSensorPosicaoPrecisoFligthGear comandoAlterarSensorLocalizacaoPreciso = new AlterarSensorPosicaoPrecisoFligthGear(sessaoDoDispositivo.Identidade.IdentidadeDispositivo, false, "127.0.0.1", true);
+                    var avisosComponenteSimulado = await Bus.Send(comandoAlterarSensorLocalizacaoPreciso).WithSync();
+                }
+                eventosAssinados?.Dispose();
             }
         }
 
@@ -406,16 +411,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer
         /// <summary>
         /// Order matters: CarregarDispositivoControlando reads
         /// dispositivoAplicativo.ConfiguracaoPadrao to pick the controller type, so the application
-        /// device must be loaded before the controlling device.
+        /// device must be loaded before the controlling device, and without it that step is skipped.
         /// </summary>
         async Task RecarregarDados()
         {
             // Carregar Dispositivo Aplicativo Sprayer
-            await CarregarDispositivoAplicativo().WithSync();
+            var aplicativoCarregado = await CarregarDispositivoAplicativo().WithSync();
             // Carregar Dispositivo Aplicando Pulverizacao
             await CarregarDispositivoAplicando().WithSync();
             // Carregar Dispositivo Controlando Pulverizacao
-            await CarregarDispositivoControlando().WithSync();
+            if (aplicativoCarregado) await CarregarDispositivoControlando().WithSync();
         }
 
         Task AlterarTipoControlador()
@@ -543,12 +548,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer
             {
 
             }
-            else if (avisosDispositivoControlando == AvisosDispositivoControlando.ItemEncontrado)
+            else if (avisosDispositivoControlando == AvisosDispositivoControlando.ItemNaoEncontrado)
             {
-                // When initialization is needed, the device is created for the selected type with
-                // one section 1 metre wide.
+                // When the device is not stored yet, it is created for the selected type with one
+                // section 1 metre wide. Only a failure here aborts the load.
                 var resultadoObterOuInicializarDispositivoControlando = await RepositorioDispositivoControlandoPulverizacao.ObterOuInicializar(Bus, this.sessaoDoDispositivo.Identidade.IdentidadeDispositivo, this.sessaoDoDispositivo.Identidade.IdentidadeDispositivo, identidadeTipoControladorSelecionado, new Metre[] { new Metre(1) }).WithSync();
-                resultadoObterOuInicializarDispositivoControlando.TryGetValue(out dispositivoControlando, out avisosDispositivoControlando);
+                if (!resultadoObterOuInicializarDispositivoControlando.TryGetValue(out dispositivoControlando, out avisosDispositivoControlando))
+                {
+                    await this.MessageDialog.ShowAsync($"Erro ao obter dispositivo controlando: {avisosDispositivoControlando}", default, EventLevel.Error).WithSync();
+                    return false;
+                }
             }
             else
             {
