@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Globalization;
 using System.Threading.Tasks;
@@ -55,10 +54,10 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             ListaDeEndereco = new ObservableCollection<int>();
             // WaitCompletion on every command keeps a second tap from starting another push or pop
             // while the first is still awaiting.
-            comandoBtnConfirmar = new SynchronizedCommand(new Func<Task>(TaskBtnConfirmar), SynchronizationBehavior.WaitCompletion);
-            comandoBtnVoltar = new SynchronizedCommand(new Func<Task>(TaskBtnVoltar), SynchronizationBehavior.WaitCompletion);
-            comandoBtnAvisoInverterLeituraDoSensorPopUp = new SynchronizedCommand(new Func<Task>(TaskAvisoInverterLeituraDoSensorPopUp), SynchronizationBehavior.WaitCompletion);
-            comandoBtnConfiguracaoPower = new SynchronizedCommand(new Func<Task>(TaskBtnConfiguracaoPower), SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.WaitCompletion);
+            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.WaitCompletion);
+            comandoBtnAvisoInverterLeituraDoSensorPopUp = new SynchronizedCommand(TaskAvisoInverterLeituraDoSensorPopUp, SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfiguracaoPower = new SynchronizedCommand(TaskBtnConfiguracaoPower, SynchronizationBehavior.WaitCompletion);
             tipoDeBotoeiraSelecionada = TipoDeBotoeira.Switch;
             // Starts on the first address of the list built below, so the picker opens on an entry
             // that exists.

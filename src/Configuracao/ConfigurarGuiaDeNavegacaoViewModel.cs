@@ -1,4 +1,3 @@
-using System;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
@@ -32,8 +31,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             : base(bus, messageDialog, navigationController)
         {
             ConfiguracaoSprayer = configuracaoSprayer;
-            comandoBtnConfirmar = new SynchronizedCommand(new Func<Task>(TaskBtnConfirmar), SynchronizationBehavior.WaitCompletion);
-            comandoBtnVoltar = new SynchronizedCommand(new Func<Task>(TaskBtnVoltar), SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.WaitCompletion);
+            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.WaitCompletion);
             SprayerViewModel = sprayerViewModel;
         }
 

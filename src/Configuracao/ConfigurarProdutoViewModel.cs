@@ -1,4 +1,3 @@
-using System;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
@@ -88,13 +87,13 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             estadoBtnConfigurarSecao = EstadosDoBotao.Normal;
             estadoBtnFaixaDeErro = EstadosDoBotao.Normal;
             estadoBtnEnderecoDaEletronica = EstadosDoBotao.Normal;
-            comandoBtnSensorDePressao = new SynchronizedCommand(new Func<Task>(TaskBtnSensorDePressao), SynchronizationBehavior.WaitCompletion);
-            comandoBtnConfigurarTanque = new SynchronizedCommand(new Func<Task>(TaskBtnConfigurarTanque), SynchronizationBehavior.WaitCompletion);
-            comandoBtnConfigurarSecoes = new SynchronizedCommand(new Func<Task>(TaskBtnConfigurarSecoes), SynchronizationBehavior.WaitCompletion);
-            comandoBtnFaixaDeErroDoComando = new SynchronizedCommand(new Func<Task>(TaskBtnFaixaDeErroDoComando), SynchronizationBehavior.WaitCompletion);
-            comandoBtnEnderecoDaEletronica = new SynchronizedCommand(new Func<Task>(TaskBtnEnderecoDaEletronica), SynchronizationBehavior.WaitCompletion);
-            comandoBtnConfirmar = new SynchronizedCommand(new Func<Task>(TaskBtnConfirmar), SynchronizationBehavior.WaitCompletion);
-            comandoBtnVoltar = new SynchronizedCommand(new Func<Task>(TaskBtnVoltar), SynchronizationBehavior.WaitCompletion);
+            comandoBtnSensorDePressao = new SynchronizedCommand(TaskBtnSensorDePressao, SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfigurarTanque = new SynchronizedCommand(TaskBtnConfigurarTanque, SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfigurarSecoes = new SynchronizedCommand(TaskBtnConfigurarSecoes, SynchronizationBehavior.WaitCompletion);
+            comandoBtnFaixaDeErroDoComando = new SynchronizedCommand(TaskBtnFaixaDeErroDoComando, SynchronizationBehavior.WaitCompletion);
+            comandoBtnEnderecoDaEletronica = new SynchronizedCommand(TaskBtnEnderecoDaEletronica, SynchronizationBehavior.WaitCompletion);
+            comandoBtnConfirmar = new SynchronizedCommand(TaskBtnConfirmar, SynchronizationBehavior.WaitCompletion);
+            comandoBtnVoltar = new SynchronizedCommand(TaskBtnVoltar, SynchronizationBehavior.WaitCompletion);
 
             ListaQuantidadeDeSecoes = new ObservableCollection<int>();
             // Offers section counts 1 through 12; zero is never in the list.
