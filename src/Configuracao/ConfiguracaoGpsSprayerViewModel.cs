@@ -249,7 +249,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
 
             // The false flag closes the current port; unset stored values fall back to the same
             // defaults the screen loaded.
-            var avisoSimulador1 =
+            var avisoFinalizarPorta =
                 await Bus.Send(new AlterarSensorPosicaoPrecisoSerial(
                     ModeloAplicacaoControladorVeiculo.SessaoDoDispositivo.Identidade.IdentidadeDispositivo,
                     false,
@@ -259,8 +259,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
                     DispositivoAplicativo.Parametros.TipoAntena ?? TipoSensorPosicao.Gps2)).WithSync();
 
             // A failed close is only reported; the save and restart still go ahead.
-            if (avisoSimulador1 != AvisosComponenteSimulado.Sucesso)
-                await MessageDialog.ShowAsync(avisoSimulador1.ToString(), "Erro ao Finalizar a porta Serial", EventLevel.Warning).WithSync();
+            if (avisoFinalizarPorta != AvisosComponenteSimulado.Sucesso)
+                await MessageDialog.ShowAsync(avisoFinalizarPorta.ToString(), "Erro ao Finalizar a porta Serial", EventLevel.Warning).WithSync();
 
             // The stored parameters are overwritten only after the old port was closed with their
             // previous values.
@@ -286,7 +286,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             
             // The true flag opens the port with the newly chosen settings, which now match what
             // was saved.
-            var avisoSimulador2 =
+            var avisoInicializarPorta =
                 await Bus.Send(new AlterarSensorPosicaoPrecisoSerial(
                     ModeloAplicacaoControladorVeiculo.SessaoDoDispositivo.Identidade.IdentidadeDispositivo,
                     true,
@@ -295,8 +295,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
                     true,
                     TipoAntenaSelecionado)).WithSync();
 
-            if (avisoSimulador2 != AvisosComponenteSimulado.Sucesso)
-                await MessageDialog.ShowAsync(avisoSimulador2.ToString(), "Erro ao Inicializar a porta Serial", EventLevel.Warning).WithSync();
+            if (avisoInicializarPorta != AvisosComponenteSimulado.Sucesso)
+                await MessageDialog.ShowAsync(avisoInicializarPorta.ToString(), "Erro ao Inicializar a porta Serial", EventLevel.Warning).WithSync();
             
             ModeloAplicacaoControladorVeiculo.ComandoInicializar.Execute(null);
             // Same polling, now waiting for a controller to exist again, with no timeout either.
