@@ -193,16 +193,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
         {           
             var listaDeNomePortasSeriais = new List<string>();              
             listaDeNomePortasSeriais.AddRange(serialPortFactory.GetPortNames());
-            synchronizatonContext.Post(SendOrPostCallback, listaDeNomePortasSeriais);
+            synchronizatonContext.Post(AtualizarPortasSeriaisDetectadas, listaDeNomePortasSeriais);
         }
         /// <summary>
         /// async void because it runs as a posted callback; an exception thrown after the await is
         /// not seen by any caller.
         /// </summary>
-        private async void SendOrPostCallback(object x)
+        private async void AtualizarPortasSeriaisDetectadas(object nomesDasPortas)
         {
             PortasSeriaisDetectadas.Clear();
-            var listaDeNomePortasSeriais = (List<string>)x;
+            var listaDeNomePortasSeriais = (List<string>)nomesDasPortas;
             foreach (var nomeDaPorta in listaDeNomePortasSeriais)
             {
                 PortasSeriaisDetectadas.Add(nomeDaPorta);
