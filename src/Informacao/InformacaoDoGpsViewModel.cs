@@ -25,7 +25,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao {
         readonly CircularBuffer<Position2D> bufferPosicoes = new CircularBuffer<Position2D>(50);
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        private ObservableCollection<Position2D> tr = new ObservableCollection<Position2D>();
+        private ObservableCollection<Position2D> positionsToDrawList = new ObservableCollection<Position2D>();
 
         public InformacaoDoGpsViewModel(Bus bus, MessageDialog messageDialog, SynchronizationContext synchronizatonContext, NavigationController navigationController, SeletorPulverizacaoTransistorVeiculoGuia seletorPulverizacaoTransistorVeiculoGuia) : base(bus, messageDialog, navigationController) {
             this.SeletorPulverizacaoTransistorVeiculoGuia = seletorPulverizacaoTransistorVeiculoGuia;
@@ -34,12 +34,12 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Informacao {
         }
 
         public ObservableCollection<Position2D> PositionsToDrawList {
-            get => tr;
+            get => positionsToDrawList;
             private set {
                 // Returns early when the collection is unchanged so the view is not told to rebind
                 // needlessly.
                 if (Equals(PositionsToDrawList, value)) return;
-                tr = value;
+                positionsToDrawList = value;
                 OnPropertyChanged();
             }
         }
