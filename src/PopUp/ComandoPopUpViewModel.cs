@@ -16,7 +16,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
 {
   /// <summary>
   /// Menu of buttons for the sprayer command. Each button closes this menu, opens one settings or
-  /// test screen as a modal and then finishes this menu. It needs the user session as input, which
+  /// test screen as a modal and then finishes this menu. It needs the session as input, which
   /// it hands on to the calibration test screen.
   /// </summary>
   [Injectable]
@@ -52,7 +52,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
     private EstadosDoBotao estadoSensorDePressao;
     private EstadosDoBotao estadoAcionamentoManual;
     private EstadosDoBotao estadoConfiguracaoAvancada;
-    private SessaoDoDispositivo sessaoUsuario;
+    private SessaoDoDispositivo sessaoDoDispositivo;
 
     public ComandoPopUpViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController,
         Factory<PresenterBase<ComandoAvancadoPopUpViewModel, Void, Void>> fabricaComandoAvancadoPopUp,
@@ -227,9 +227,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
         testeDeCalibracaoDoComandoInformacaoViewModel = fabricaTesteDeCalibracaoDoComandoInformacaoViewModel.Create();
       }
 
-      // This is the only screen in the menu that receives the user session. It is the value stored
+      // This is the only screen in the menu that receives the session. It is the value stored
       // in OnRunStarting, so it is null if the menu is run without going through that method.
-      await NavigationController.RunAsync(testeDeCalibracaoDoComandoInformacaoViewModel, sessaoUsuario, NavigationAction.PushModal).ConfigureAwait(true);
+      await NavigationController.RunAsync(testeDeCalibracaoDoComandoInformacaoViewModel, sessaoDoDispositivo, NavigationAction.PushModal).ConfigureAwait(true);
 
       await Finish(Void.Value).ConfigureAwait(true);
 
@@ -309,7 +309,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.PopUp
       // false.
       UILivre = true;
       // Stored for the calibration test screen.
-      sessaoUsuario = input;
+      sessaoDoDispositivo = input;
       return base.OnRunStarting(input);
     }
 
