@@ -32,8 +32,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp
 
             // Detaching before attaching keeps this instance from holding the handler twice on the
             // shared saved-lines collection.
-            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged -= OnLinhasAguardadasCollectionChanged;
-            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged += OnLinhasAguardadasCollectionChanged;
+            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged -= OnLinhasAbGuardadasCollectionChanged;
+            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged += OnLinhasAbGuardadasCollectionChanged;
 
             // The filter is a case-sensitive substring match, so "Curva" anywhere in the name
             // counts.
@@ -102,7 +102,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp
         /// Only Add and Reset are mirrored from the saved lines. A Reset empties this list but
         /// keeps the hidden names, so they stay hidden if they are added again.
         /// </summary>
-        private void OnLinhasAguardadasCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnLinhasAbGuardadasCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {

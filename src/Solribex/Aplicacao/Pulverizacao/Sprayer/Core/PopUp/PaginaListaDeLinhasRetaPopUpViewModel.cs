@@ -32,8 +32,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp
 
             // Removing before adding ensures this instance subscribes to the saved-lines
             // collection only once.
-            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged -= OnLinhasAguardadasCollectionChanged;
-            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged += OnLinhasAguardadasCollectionChanged;
+            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged -= OnLinhasAbGuardadasCollectionChanged;
+            ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.CollectionChanged += OnLinhasAbGuardadasCollectionChanged;
 
             // Case-sensitive substring filter: any name containing "Reta" is listed.
             TipoDeLinhaReta = new ObservableCollection<string>(ModeloAplicacaoControladorVeiculoGuia.LinhasAbGuardadas.Where(x => x.Contains("Reta")));
@@ -100,7 +100,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.PopUp
         /// Mirrors only Add and Reset. Reset clears the list but keeps hidden names, so they remain
         /// filtered out.
         /// </summary>
-        private void OnLinhasAguardadasCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        private void OnLinhasAbGuardadasCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             switch (e.Action)
             {
