@@ -8,11 +8,6 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Presentation.View;
 
-using ResultadoPresenterAvisoSistema = Solribex.Aplicacao.Login.Apresentacao.AvisoSistema.ResultadoAvisoSistema;
-using EntradaAvisoSistema = Solribex.Aplicacao.Login.Apresentacao.AvisoSistema.EntradaAvisoSistema;
-using TipoAvisoSistema = Solribex.Aplicacao.Login.Apresentacao.AvisoSistema.TipoAvisoSistema;
-using OpcoesAvisoSistema = Solribex.Aplicacao.Login.Apresentacao.AvisoSistema.OpcoesAvisoSistema;
-
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
 {
     /// <summary>
@@ -132,7 +127,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
                 // Asks the operator to confirm that spraying should be turned on. If any option
                 // other than Ligar is chosen, the state is left unchanged and the calculate button
                 // stays disabled.
-                ResultadoPresenterAvisoSistema resultadoAvisoSistemaPresenter = await this.NavigationController.PushAsync(avisoSistemaPresenter, new EntradaAvisoSistema(TipoAvisoSistema.PromptLigarFechar, ListaTextos.AvisoTesteDeCalibracaoComandoPopUpTitulo, ListaTextos.AvisoTesteDeCalibracaoComandoPopUpLinha1, "", "", "")).WithSync();
+                ResultadoAvisoSistema resultadoAvisoSistemaPresenter = await this.NavigationController.PushAsync(avisoSistemaPresenter, new EntradaAvisoSistema(TipoAvisoSistema.PromptLigarFechar, ListaTextos.AvisoTesteDeCalibracaoComandoPopUpTitulo, ListaTextos.AvisoTesteDeCalibracaoComandoPopUpLinha1, "", "", "")).WithSync();
 
                 if (resultadoAvisoSistemaPresenter.OpcaoSelecionada == OpcoesAvisoSistema.Ligar)
                 {
