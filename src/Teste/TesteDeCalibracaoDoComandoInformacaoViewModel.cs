@@ -6,6 +6,7 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Sprayer;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Maquina.Mensagens.ModuloOperacao.SessoesDoDispositivo.Dados;
 using Solribex.Presentation.View;
+using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
 {
@@ -20,17 +21,17 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
         /// After that the cached presenter is pushed again, so a child page keeps its state between
         /// visits.
         /// </summary>
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel;
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void>> fabricaDoseTeoricaViewModel;
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<LarguraDasSecoesViewModel, Void, Void>> fabricaLarguraDasSecoesViewModel;
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel;
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void>> fabricaTesteDeCalibracaoDoComandoViewModel;
+        private readonly Factory<PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel;
+        private readonly Factory<PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void>> fabricaDoseTeoricaViewModel;
+        private readonly Factory<PresenterBase<LarguraDasSecoesViewModel, Void, Void>> fabricaLarguraDasSecoesViewModel;
+        private readonly Factory<PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel;
+        private readonly Factory<PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void>> fabricaTesteDeCalibracaoDoComandoViewModel;
 
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void> pulsosFluxometroDoComandoViewModel;
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void> doseTeoricaViewModel;
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<LarguraDasSecoesViewModel, Void, Void> larguraDasSecoesViewModel;
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void> configurarVelocidadeSimulacaoStartViewModel;
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void> testeDeCalibracaoDoComandoViewModel;
+        private PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void> pulsosFluxometroDoComandoViewModel;
+        private PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void> doseTeoricaViewModel;
+        private PresenterBase<LarguraDasSecoesViewModel, Void, Void> larguraDasSecoesViewModel;
+        private PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void> configurarVelocidadeSimulacaoStartViewModel;
+        private PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void> testeDeCalibracaoDoComandoViewModel;
 
         readonly SynchronizedCommand comandoBtnPulsosDoFluxometro;
         readonly SynchronizedCommand comandoBtnDoseTeorica;
@@ -48,11 +49,11 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
 
         public TesteDeCalibracaoDoComandoInformacaoViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController,
                                                              SprayerViewModel sprayerViewModel,
-                                                             Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel,
-                                                             Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void>> fabricaDoseTeoricaViewModel,
-                                                             Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<LarguraDasSecoesViewModel, Void, Void>> fabricaLarguraDasSecoesViewModel,
-                                                             Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel,
-                                                             Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void>> fabricaTesteDeCalibracaoDoComandoViewModel)
+                                                             Factory<PresenterBase<PulsosFluxometroDoComandoViewModel, Void, Void>> fabricaPulsosFluxometroDoComandoViewModel,
+                                                             Factory<PresenterBase<DoseTeoricaViewModel, SessaoDoDispositivo, Void>> fabricaDoseTeoricaViewModel,
+                                                             Factory<PresenterBase<LarguraDasSecoesViewModel, Void, Void>> fabricaLarguraDasSecoesViewModel,
+                                                             Factory<PresenterBase<ConfigurarVelocidadeSimulacaoStartViewModel, Void, Void>> fabricaConfigurarVelocidadeSimulacaoStartViewModel,
+                                                             Factory<PresenterBase<TesteDeCalibracaoDoComandoViewModel, Void, Void>> fabricaTesteDeCalibracaoDoComandoViewModel)
             : base(bus, messageDialog, navigationController)
         {
             this.SprayerViewModel = sprayerViewModel;

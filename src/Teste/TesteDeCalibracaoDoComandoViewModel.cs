@@ -7,6 +7,7 @@ using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.Traducao;
 using Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao;
 using Solribex.Framework.Aplicacao.Messaging;
 using Solribex.Presentation.View;
+using Solribex.Presentation.View.UseCase;
 
 namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
 {
@@ -17,9 +18,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
     /// </summary>
     public class TesteDeCalibracaoDoComandoViewModel : ModeloApresentacaoBase<Void, Void>
     {
-        private readonly Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void>> fabricaCalcularPulsosFluxometroComandoViewModel;
+        private readonly Factory<PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void>> fabricaCalcularPulsosFluxometroComandoViewModel;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
-        private global::Solribex.Presentation.View.UseCase.PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void> calcularPulsosFluxometroComandoViewModel;
+        private PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void> calcularPulsosFluxometroComandoViewModel;
 
         readonly SynchronizedCommand comandoCalcularPulsos;
         readonly SynchronizedCommand comandoBtnAvisoLigarPulverizacao;
@@ -34,7 +35,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Teste
         private bool? retornoDoBotaoLigar;
 
         public TesteDeCalibracaoDoComandoViewModel(Bus bus, MessageDialog messageDialog, NavigationController navigationController,
-                                                   Factory<global::Solribex.Presentation.View.UseCase.PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void>> fabricaCalcularPulsosFluxometroComandoViewModel,
+                                                   Factory<PresenterBase<CalcularPulsosFluxometroComandoViewModel, Void, Void>> fabricaCalcularPulsosFluxometroComandoViewModel,
                                                    Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter)
             : base(bus, messageDialog, navigationController)
         {
