@@ -78,7 +78,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
         }
 
         /// <summary>
-        /// Read-only and only ever zero in the shown code; no setter raises a change for it.
+        /// Read-only and only ever zero in this class; no setter raises a change for it.
         /// </summary>
         public double VolumeColetadoPorBico => volumeColetadoPorBico;
 

@@ -26,7 +26,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Configuracao
             estadoBtnCompletarTanque;
 
         /// <summary>
-        /// Starts at 6500 in the constructor, and no shown code changes it afterwards.
+        /// Starts at 6500 in the constructor, and nothing in this class changes it afterwards.
         /// </summary>
         private double
             capacidadePresenteNoTanque;
