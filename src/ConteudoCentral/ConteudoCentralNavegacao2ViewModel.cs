@@ -17,7 +17,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
         /// CallerMemberName fills in the calling property's name, so callers need not pass it.
         /// </summary>
         private void RaisePropertyChanged([CallerMemberName] string prop = "") {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(prop)); ;
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(prop));
         }
     }
 }
