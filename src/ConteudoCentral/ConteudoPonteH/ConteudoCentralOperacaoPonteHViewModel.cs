@@ -182,7 +182,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             // This runs only after PushAsync completes. It assigns the backing field directly and
             // raises PropertyChanged for CapacidadeTanque and PorcentagemAtualTanque.
             // SprayerViewModel comes through the constructor; its device parameters must already be loaded at this point.
-            capacidadeTanque = (double)SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
+            capacidadeTanque = SprayerViewModel.DispositivoControlando.Parametros.CapacidadeDoTanqueEmLitros.Value;
             RaisePropertyChanged(nameof(CapacidadeTanque));
             RaisePropertyChanged(nameof(PorcentagemAtualTanque));
         }

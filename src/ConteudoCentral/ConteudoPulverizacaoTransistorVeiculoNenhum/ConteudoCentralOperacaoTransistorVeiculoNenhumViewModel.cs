@@ -167,7 +167,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             // Runs only after the fill-tank page's push completes, so capacity is re-read from the
             // sprayer settings as they stand after that dialog, and the views are told of it.
             this.capacidadeTanque
-                = (double)this.ConfiguracaoSprayer.ModeloAplicacaoControladorPulverizacao.Parametros.CapacidadeDoTanqueEmLitros.Value;
+                = this.ConfiguracaoSprayer.ModeloAplicacaoControladorPulverizacao.Parametros.CapacidadeDoTanqueEmLitros.Value;
             this.RaisePropertyChanged(nameof(this.CapacidadeTanque));
             this.RaisePropertyChanged(nameof(this.PorcentagemAtualTanque));
         }
