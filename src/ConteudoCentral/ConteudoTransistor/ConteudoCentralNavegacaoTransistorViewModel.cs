@@ -385,10 +385,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
             switch (e.Action)
             {
                 case NotifyCollectionChangedAction.Add:
-                    foreach (var colecaoTelemetriaContinua in e.NewItems!)
+                    foreach (ColecaoTelemetriaContinua colecaoTelemetriaContinua in e.NewItems!)
                     {
-                        var telemetria = (ColecaoTelemetriaContinua)colecaoTelemetriaContinua;
-                        telemetria.Legenda = legendaTelemetriaContinua;
+                        colecaoTelemetriaContinua.Legenda = legendaTelemetriaContinua;
                     }
 
                     break;
