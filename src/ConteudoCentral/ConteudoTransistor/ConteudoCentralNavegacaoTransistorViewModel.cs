@@ -61,7 +61,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.ConteudoCentral
         #region LegendaFixa
         
         private LegendWithPaint legendaTelemetriaContinua =
-            new LegendaFixa(new Color(80, 0, 080, 0),
+            new LegendaFixa(new Color(80, 0, 80, 0),
                 new Paint(0, Colors.Black, true));
 
         private LegendWithPaint legendaTelemetriaContinuaResumida =
