@@ -84,16 +84,16 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
         public ModeloApresentacaoPrincipal(Solribex.Framework.Aplicacao.Messaging.Bus bus,
             MessageDialog messageDialog, NavigationController navigationController,
             SynchronizationContext synchronizatonContext,
-            Factory<PresenterBase<SeletorPulverizacaoPonteHVeiculoNenhum, SessaoDoDispositivo, Void>> fabrica0,
-                        Factory<PresenterBase<SeletorPulverizacaoIsoBus, SessaoDoDispositivo, Void>> fabrica1,
-                        Factory<PresenterBase<SeletorPulverizacaoTransistor, SessaoDoDispositivo, Void>> fabrica2,
-                        Factory<PresenterBase<PulverizacaoSimuladoVeiculoNenhum, SessaoDoDispositivo, Void>> fabrica3,
-                        Factory<PresenterBase<SeletorPulverizacaoPonteHVeiculoGuia, SessaoDoDispositivo, Void>> fabrica4,
-                        Factory<PresenterBase<SeletorPulverizacaoIsoBusVeiculoGuia, SessaoDoDispositivo, Void>> fabrica5,
-                        Factory<PresenterBase<SeletorPulverizacaoTransistorVeiculoGuia, SessaoDoDispositivo, Void>> fabrica6,
-                        Factory<PresenterBase<PulverizacaoSimuladoVeiculoGuia, SessaoDoDispositivo, Void>> fabrica7
+            Factory<PresenterBase<SeletorPulverizacaoPonteHVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaPonteHVeiculoNenhum,
+                        Factory<PresenterBase<SeletorPulverizacaoIsoBus, SessaoDoDispositivo, Void>> fabricaIsoBusVeiculoNenhum,
+                        Factory<PresenterBase<SeletorPulverizacaoTransistor, SessaoDoDispositivo, Void>> fabricaTransistorVeiculoNenhum,
+                        Factory<PresenterBase<PulverizacaoSimuladoVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaSimuladoVeiculoNenhum,
+                        Factory<PresenterBase<SeletorPulverizacaoPonteHVeiculoGuia, SessaoDoDispositivo, Void>> fabricaPonteHVeiculoGuia,
+                        Factory<PresenterBase<SeletorPulverizacaoIsoBusVeiculoGuia, SessaoDoDispositivo, Void>> fabricaIsoBusVeiculoGuia,
+                        Factory<PresenterBase<SeletorPulverizacaoTransistorVeiculoGuia, SessaoDoDispositivo, Void>> fabricaTransistorVeiculoGuia,
+                        Factory<PresenterBase<PulverizacaoSimuladoVeiculoGuia, SessaoDoDispositivo, Void>> fabricaSimuladoVeiculoGuia
             )
-            : base(bus, messageDialog, navigationController, synchronizatonContext, fabrica0, fabrica1, fabrica2, fabrica3, fabrica4, fabrica5, fabrica6, fabrica7)
+            : base(bus, messageDialog, navigationController, synchronizatonContext, fabricaPonteHVeiculoNenhum, fabricaIsoBusVeiculoNenhum, fabricaTransistorVeiculoNenhum, fabricaSimuladoVeiculoNenhum, fabricaPonteHVeiculoGuia, fabricaIsoBusVeiculoGuia, fabricaTransistorVeiculoGuia, fabricaSimuladoVeiculoGuia)
         {
             // The back command pops this screen without a result value.
             BtnVoltar = new SynchronizedCommand(TaskBtnVoltar);
