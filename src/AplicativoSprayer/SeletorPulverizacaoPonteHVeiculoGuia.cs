@@ -37,7 +37,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         private readonly ConteudoCentralNavegacaoPonteHGuiaViewModel navegacao;
         private readonly ConteudoCentralOperacaoPonteHViewModel operacao;
         private readonly MessageDialog messageDialog;
-        private readonly ImmutableDisposableContainer disposageContainer;
+        private readonly ImmutableDisposableContainer disposableContainer;
         private readonly Factory<AvisoSistemaPresenter> fabricaAvisoSistemaPresenter;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasCurvaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasCurva;
         private readonly Factory<PresenterBase<PaginaListaDeLinhasRetaPopUpViewModel, Void, Void>> fabricaPaginaListaDeLinhasReta;
@@ -104,8 +104,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
 
             // Subscribes to ControladorFinalizado so that a restart requested by
             // ReiniciarControlador can be finished. The subscription lasts until Dispose.
-            disposageContainer = new ImmutableDisposableContainer();
-            disposageContainer.Add(bus.RegisterEventHandler<ControladorFinalizado>(EventoDispositivoControladorFinalizado));
+            disposableContainer = new ImmutableDisposableContainer();
+            disposableContainer.Add(bus.RegisterEventHandler<ControladorFinalizado>(EventoDispositivoControladorFinalizado));
         }
 
         public IModeloApresentacaoConteudoPrincipal ConteudoAtual
@@ -567,7 +567,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            disposageContainer.Dispose();
+            disposableContainer.Dispose();
             base.Dispose(disposing);
         }
 
