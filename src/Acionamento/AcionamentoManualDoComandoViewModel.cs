@@ -61,8 +61,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento
 
             // Sections are numbered from 1 to 12 inclusive, one per spray section. Bindings that
             // look up a section by number depend on this range.
-            var inicio = 12;
-            for (var i = 1; i <= inicio; i++)
+            var quantidadeAtuadores = 12;
+            for (var i = 1; i <= quantidadeAtuadores; i++)
             {
                 this.Atuadores.Add(new Atuador(i, EstadosDoBotao.Normal));
             }
