@@ -407,9 +407,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel
         /// Any state other than Normal (off) becomes Normal, and only Normal becomes Pressionado
         /// (on). A parameter that is not an Atuador is ignored.
         /// </summary>
-        public Task TaskBtnOperacaoAtuadores(Object obj)
+        public Task TaskBtnOperacaoAtuadores(Object parametro)
         {
-            if (obj is Atuador atuador)
+            if (parametro is Atuador atuador)
             {
                 atuador.Estado = atuador.Estado != EstadosDoBotao.Normal ? EstadosDoBotao.Normal : EstadosDoBotao.Pressionado;
             }

@@ -416,9 +416,9 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.Acionamento
         /// type is ignored and nothing changes. Each press flips only that section between Normal
         /// and Pressionado, so sections switch on and off independently.
         /// </summary>
-        public Task TaskBtnOperacaoAtuadores(Object obj)
+        public Task TaskBtnOperacaoAtuadores(Object parametro)
         {
-            if (obj is Atuador atuador)
+            if (parametro is Atuador atuador)
             {
                 atuador.Estado = atuador.Estado == EstadosDoBotao.Normal ? EstadosDoBotao.Pressionado : EstadosDoBotao.Normal;
             }
