@@ -634,7 +634,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
             var avisoSimulador = await this.Bus.Send(
                 new AlterarSensorPosicaoArquivo(
                     sessaoDoDispositivo.Identidade.IdentidadeDispositivo,
-                    (ushort)50,
+                    50,
                     string.Empty)).WithSync();
 
             // Any warning other than Nenhum is shown to the operator with its enum name as detail,

@@ -328,7 +328,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
                 // other stored value is used as it is.
                 if (dispositivoAplicativo.Parametros.Baudrate == 9600)
                 {
-                    dispositivoAplicativo.Parametros.Baudrate =(uint) 115200;
+                    dispositivoAplicativo.Parametros.Baudrate = 115200;
                     var resultado = await RepositorioDispositivoAplicativoVeiculo.Alterar(Bus, ModeloAplicacaoControladorVeiculo.SessaoDoDispositivo.Identidade.IdentidadeDispositivo, dispositivoAplicativo).WithSync();
                 }
                 // Each parameter the device does not define falls back to the same values used
