@@ -811,7 +811,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Core.ViewModel.AplicativoSpray
         /// </returns>
         private async Task TaskMarcarPontoB()
         {
-            // The first press only records that point A has been marked. Every later press asks
+            // The first press only records that point B has been marked. Every later press asks
             // the operator, with a yes/no notice, before marking again. The flag is never reset
             // here, so once set, every press shows the question.
             if (!this.pontoBCriado)
