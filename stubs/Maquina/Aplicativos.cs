@@ -170,23 +170,23 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSp
     /// order PonteH, IsoBus, Transistor, Simulado without a vehicle, then the same with a guidance
     /// vehicle. It finishes when that screen closes.
     /// </summary>
-    public abstract class AplicativoSprayer<T0, T1, T2, T3, T4, T5, T6, T7> : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T0 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T1 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T2 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T3 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T4 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T5 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T6 : PresentationModelBase<SessaoDoDispositivo, Void>
-        where T7 : PresentationModelBase<SessaoDoDispositivo, Void>
+    public abstract class AplicativoSprayer<TPonteHVeiculoNenhum, TIsoBusVeiculoNenhum, TTransistorVeiculoNenhum, TSimuladoVeiculoNenhum, TPonteHVeiculoGuia, TIsoBusVeiculoGuia, TTransistorVeiculoGuia, TSimuladoVeiculoGuia> : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TPonteHVeiculoNenhum : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TIsoBusVeiculoNenhum : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TTransistorVeiculoNenhum : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TSimuladoVeiculoNenhum : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TPonteHVeiculoGuia : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TIsoBusVeiculoGuia : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TTransistorVeiculoGuia : PresentationModelBase<SessaoDoDispositivo, Void>
+        where TSimuladoVeiculoGuia : PresentationModelBase<SessaoDoDispositivo, Void>
     {
         private readonly Func<SessaoDoDispositivo, Task>[] abrir;
 
         protected AplicativoSprayer(Bus bus, MessageDialog messageDialog, NavigationController navigationController, SynchronizationContext synchronizationContext,
-            Factory<PresenterBase<T0, SessaoDoDispositivo, Void>> fabrica0, Factory<PresenterBase<T1, SessaoDoDispositivo, Void>> fabrica1,
-            Factory<PresenterBase<T2, SessaoDoDispositivo, Void>> fabrica2, Factory<PresenterBase<T3, SessaoDoDispositivo, Void>> fabrica3,
-            Factory<PresenterBase<T4, SessaoDoDispositivo, Void>> fabrica4, Factory<PresenterBase<T5, SessaoDoDispositivo, Void>> fabrica5,
-            Factory<PresenterBase<T6, SessaoDoDispositivo, Void>> fabrica6, Factory<PresenterBase<T7, SessaoDoDispositivo, Void>> fabrica7)
+            Factory<PresenterBase<TPonteHVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaPonteHVeiculoNenhum, Factory<PresenterBase<TIsoBusVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaIsoBusVeiculoNenhum,
+            Factory<PresenterBase<TTransistorVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaTransistorVeiculoNenhum, Factory<PresenterBase<TSimuladoVeiculoNenhum, SessaoDoDispositivo, Void>> fabricaSimuladoVeiculoNenhum,
+            Factory<PresenterBase<TPonteHVeiculoGuia, SessaoDoDispositivo, Void>> fabricaPonteHVeiculoGuia, Factory<PresenterBase<TIsoBusVeiculoGuia, SessaoDoDispositivo, Void>> fabricaIsoBusVeiculoGuia,
+            Factory<PresenterBase<TTransistorVeiculoGuia, SessaoDoDispositivo, Void>> fabricaTransistorVeiculoGuia, Factory<PresenterBase<TSimuladoVeiculoGuia, SessaoDoDispositivo, Void>> fabricaSimuladoVeiculoGuia)
         {
             Bus = bus;
             MessageDialog = messageDialog;
@@ -194,8 +194,8 @@ namespace Solribex.Maquina.Controladores.ModeloApresentacao.Aplicativos.ModuloSp
             SynchronizationContext = synchronizationContext;
             abrir = new Func<SessaoDoDispositivo, Task>[]
             {
-                s => Abrir(fabrica0, s), s => Abrir(fabrica1, s), s => Abrir(fabrica2, s), s => Abrir(fabrica3, s),
-                s => Abrir(fabrica4, s), s => Abrir(fabrica5, s), s => Abrir(fabrica6, s), s => Abrir(fabrica7, s)
+                s => Abrir(fabricaPonteHVeiculoNenhum, s), s => Abrir(fabricaIsoBusVeiculoNenhum, s), s => Abrir(fabricaTransistorVeiculoNenhum, s), s => Abrir(fabricaSimuladoVeiculoNenhum, s),
+                s => Abrir(fabricaPonteHVeiculoGuia, s), s => Abrir(fabricaIsoBusVeiculoGuia, s), s => Abrir(fabricaTransistorVeiculoGuia, s), s => Abrir(fabricaSimuladoVeiculoGuia, s)
             };
         }
 
