@@ -27,8 +27,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             using var hospedeiro = Hospedeiro.Construir(tipo, veiculo, pasta, ajustar);
             hospedeiro.Executar(async () =>
             {
-                var trabalho = Task.Run(async () => { await Task.Delay(TimeSpan.FromSeconds(30)); throw new TimeoutException("o teste nao terminou em 30 s"); });
-                await Task.WhenAny(Rodar(hospedeiro, teste, iniciar), trabalho).Unwrap();
+                var prazo = Task.Run(async () => { await Task.Delay(TimeSpan.FromSeconds(30)); throw new TimeoutException("o teste nao terminou em 30 s"); });
+                await Task.WhenAny(Rodar(hospedeiro, teste, iniciar), prazo).Unwrap();
             });
         }
 
