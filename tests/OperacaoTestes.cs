@@ -134,8 +134,8 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
             Cenario.Executar(tipo, veiculo, async h =>
             {
                 var seletor = (ISeletorModeloApresentacaoSprayer)h.Navegacao.ModeloAtual;
-                var controlador = veiculo == TipoVeiculoSessao.Guia;
-                if (controlador)
+                var comControlador = veiculo == TipoVeiculoSessao.Guia;
+                if (comControlador)
                     await Cenario.AteQue(() => ((ConfiguracaoSprayer)seletor).ModeloAplicacaoControladorPulverizacao.Controlador != null, "o controlador");
                 var p = new Position2D(0, 0);
                 var agora = DateTime.Now;
@@ -156,7 +156,7 @@ namespace Solribex.Aplicacao.Pulverizacao.Sprayer.Testes
                 UmaColecaoCom(painel.TelemetriasPontuais, itens[3]);
                 UmaColecaoCom(painel.TelemetriasPontuaisResumidas, itens[4]);
                 IEnumerable<ColecaoTelemetriaContinuaResumida> faixas = painel.TelemetriasContinuasResumidas;
-                if (!controlador)
+                if (!comControlador)
                 {
                     Assert.Empty(faixas);
                     return;
