@@ -144,7 +144,7 @@ namespace Solribex.Maquina.Simulacao
             });
 
         /// <summary>Records go in and out as copies, so that only a save changes what the machine holds.</summary>
-        private static object Copiar(object registro) => registro == null ? null : (object)((dynamic)registro).Clone();
+        private static object Copiar(object registro) => registro == null ? null : ((dynamic)registro).Clone();
 
         private object ObterRegistro(ObterRegistroDispositivo mensagem)
         {
